@@ -12,11 +12,16 @@ namespace BasicGraph
         /// <summary>
         /// Maps each vertex to its ulong key; Count gives the vertex total.
         /// </summary>
-        readonly Dictionary<Vertex, ulong> vertices;
+        readonly Dictionary<Vertex, ulong> vertices = new Dictionary<Vertex, ulong>();
         /// <summary>
         /// Edges keyed by ulong id; duplicate ids cannot coexist.
         /// </summary>
-        readonly Dictionary<ulong, Edge> edges;
+        readonly Dictionary<ulong, Edge> edges = new Dictionary<ulong, Edge>();
+        /// <summary>
+        /// The vertices in the order they were added.
+        /// </summary>
+        readonly List<Vertex> order = new List<Vertex>();
+        ulong nextKey;
         unsafe GraphDataHolder* gdh;
 
         public virtual string DisplayName
@@ -54,6 +59,70 @@ namespace BasicGraph
             }
 
             return result;
+        }
+    
+        public virtual void AddVertex(Vertex v)
+        {
+            if (!vertices.ContainsKey(v))
+            {
+                vertices[v] = nextKey++;
+                order.Add(v);
+            }
+        }
+
+        public virtual void RemoveVertex(Vertex v)
+        {
+            if (vertices.Remove(v))
+            {
+                order.Remove(v);
+            }
+        }
+
+        public virtual Vertex GetVertex(int index)
+        {
+            return order[index];
+        }
+
+        /// <summary>
+        /// Both ends must be in the store. An edge with the same ends replaces the one stored.
+        /// </summary>
+        public virtual void AddEdge(Edge e)
+        {
+            edges[vertices[e.first] << 32 | vertices[e.second]] = e;
+        }
+
+        public virtual void RemoveEdge(Edge e)
+        {
+            if (GetEdge(e.first, e.second) == e)
+            {
+                edges.Remove(vertices[e.first] << 32 | vertices[e.second]);
+            }
+        }
+
+        public virtual Edge GetEdge(Vertex first, Vertex second)
+        {
+            ulong id;
+            Edge e;
+            if (TryGetEdgeId(first, second, out id) && edges.TryGetValue(id, out e))
+            {
+                return e;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The id of an edge is its first vertex's key above its second's.
+        /// </summary>
+        bool TryGetEdgeId(Vertex first, Vertex second, out ulong id)
+        {
+            ulong a, b;
+            id = 0;
+            if (first == null || second == null || !vertices.TryGetValue(first, out a) || !vertices.TryGetValue(second, out b))
+            {
+                return false;
+            }
+            id = a << 32 | b;
+            return true;
         }
     }
 }

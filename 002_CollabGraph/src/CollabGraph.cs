@@ -24,7 +24,7 @@ namespace CollabGraph
 		public string ConnectionString { get { return dbfile; } set { dbfile = value; } }
 		
 		[Browsable(false)]
-		public GraphTypes Target { get { return GraphTypes.MiscellaneousLabel; } }
+		public GraphTypes Target { get { return GraphTypes.All; } }
 		
 		private string dbfile = "";
 

@@ -23,7 +23,7 @@ namespace FVBasicAlg
 
         public ActionCategories Category
         {
-            get { return Flexivert.UI.ActionCategories.Vertices; }
+            get { return Flexivert.UI.ActionCategories.Algorithms; }
         }
 
         public void Perform(IFlexivertApplication app)

@@ -18,7 +18,7 @@ namespace GraphColoring {
 		}
 
 		public ActionCategories Category {
-			get { return ActionCategories.GraphAlgo; }
+			get { return ActionCategories.Algorithms; }
 		}
 
 		public void Perform(IFlexivertApplication app) {

@@ -25,7 +25,7 @@ namespace MSTAlgorithms
 
         public virtual ActionCategories Category
         {
-            get { return ActionCategories.ConnectivityAndOrders; }
+            get { return ActionCategories.Algorithms; }
         }
 
         public virtual void Perform(IFlexivertApplication app)

@@ -92,7 +92,7 @@ namespace Flexivert.Plugins.RegularGraph
         /// </summary>
         public GraphTypes Target
         {
-            get { return GraphTypes.UndirectedGraph; }
+            get { return GraphTypes.Undirected; }
         }
 
         #endregion

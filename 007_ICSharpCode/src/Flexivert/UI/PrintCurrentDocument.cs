@@ -6,7 +6,7 @@ using Flexivert;
 namespace Flexivert.UI
 {
 	/// <summary>
-	/// Toolbar action in the File category that prints the current document.
+	/// Toolbar action in the Basic category that prints the current document.
 	/// </summary>
 	public class PrintCurrentDocument : IToolbarAction
 	{
@@ -27,7 +27,7 @@ namespace Flexivert.UI
 
 		public ActionCategories Category
 		{
-			get { return ActionCategories.File; }
+			get { return ActionCategories.Basic; }
 		}
 
 		public void Perform(IFlexivertApplication app)
@@ -67,7 +67,7 @@ namespace Flexivert.UI
 
 		public void Perform(IFlexivertApplication app)
 		{
-			app.ShowWindow(FlexivertWindows.Properties);
+			app.ShowWindow(FlexivertWindows.PropertyGrid);
 		}
 
 		#endregion
@@ -133,7 +133,7 @@ namespace Flexivert.UI
 
 		public void Perform(IFlexivertApplication app)
 		{
-			app.ShowWindow(FlexivertWindows.QuickScript);
+			app.ShowWindow(FlexivertWindows.Scripting);
 		}
 
 		#endregion
@@ -167,7 +167,7 @@ namespace Flexivert.UI
 
 		public void Perform(IFlexivertApplication app)
 		{
-			app.ShowWindow(FlexivertWindows.GraphCode);
+			app.ShowWindow(FlexivertWindows.Document);
 		}
 
 		#endregion
