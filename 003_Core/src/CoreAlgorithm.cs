@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 using Flexivert;
@@ -53,6 +54,28 @@ namespace Core
             // graph.
             foreach (uint[] i in edges)
                 ng.AddEdge(new UIEdge(vertices[i[0]], vertices[i[1]]));
+
+            // A vertex's core number is the largest k such that it is in the k-core: peel off a
+            // vertex of least remaining degree at a time; its core number is the largest such
+            // degree seen up to its removal.
+            List<CoreVertex> rest = new List<CoreVertex>(vertices.Values);
+            Dictionary<CoreVertex, int> degree = new Dictionary<CoreVertex, int>();
+            foreach (CoreVertex v in rest)
+                degree[v] = v.InDegree;
+            int k = 0;
+            while (rest.Count > 0)
+            {
+                CoreVertex min = rest[0];
+                foreach (CoreVertex v in rest)
+                    if (degree[v] < degree[min])
+                        min = v;
+                k = Math.Max(k, degree[min]);
+                min.CoreNumber = k;
+                rest.Remove(min);
+                foreach (CoreVertex v in rest)
+                    if (ng[min, v] != null)
+                        degree[v]--;
+            }
 
             return new BasicGraphReport(ng);
         }

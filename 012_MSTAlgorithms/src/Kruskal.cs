@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Reflection;
 using System.Drawing;
+using System.Collections.Generic;
+using System.Globalization;
 
 namespace MSTAlgorithms
 {
@@ -32,6 +34,54 @@ namespace MSTAlgorithms
         {
             // Hands this instance to the host, which runs it.
             app.ApplyAlgorithm(this);
+        }
+
+        /// <summary>
+        /// Marks the edges of a minimum spanning tree, or of a spanning forest when the graph is
+        /// in several pieces. An edge weighs its label read as a number, or 1 when it is not one.
+        /// </summary>
+        public virtual IGraphReport Apply(Graph graph, IGraphContext context)
+        {
+            // Clears old marks first so only the tree from this run stays highlighted.
+            Dictionary<Vertex, Vertex> parent = new Dictionary<Vertex, Vertex>();
+            for (int i = 0; i < graph.VertexCount; i++)
+            {
+                parent[graph[i]] = graph[i];
+                if (graph[i] is UIVertex)
+                    ((UIVertex)graph[i]).Marked = false;
+            }
+            List<Edge> edges = graph.GetAllEdges();
+            foreach (Edge e in edges)
+            {
+                if (e is UIEdge)
+                    ((UIEdge)e).Marked = false;
+            }
+            edges.Sort((a, b) => Weight(a).CompareTo(Weight(b)));
+            foreach (Edge e in edges)
+            {
+                Vertex r1 = Root(parent, e.first), r2 = Root(parent, e.second);
+                // An edge whose ends are already joined would close a cycle.
+                if (r1 != r2)
+                {
+                    parent[r1] = r2;
+                    if (e is UIEdge)
+                        ((UIEdge)e).Marked = true;
+                }
+            }
+            return new BasicGraphReport(graph);
+        }
+
+        static double Weight(Edge e)
+        {
+            double w;
+            return double.TryParse(e.Label, NumberStyles.Float, CultureInfo.InvariantCulture, out w) ? w : 1;
+        }
+
+        static Vertex Root(Dictionary<Vertex, Vertex> parent, Vertex v)
+        {
+            while (parent[v] != v)
+                v = parent[v];
+            return v;
         }
 
         #endregion
