@@ -156,7 +156,7 @@ public Graph Load(string fileName)
 			
 			if (key == "g_directed") {
 				IGraphFactory gf = pluginManager.CreateGraphFactory();
-				graph = (n.FirstChild.Value.ToLower() == "directed" ? 
+				graph = (n.FirstChild.Value.ToLower() == "true" ? 
 					(Graph) new DirectedGraph(gf) : 
 					(Graph) new UndirectedGraph(gf));
 			} else
@@ -235,8 +235,8 @@ public Graph Load(string fileName)
 					// The stored control point is taken relative to the midpoint of the two end
 					// vertices and turned back into a position before distances and angles are
 					// measured.
-					pt.X = (edge.first.X+edge.second.X)/2-pt.X;
-					pt.Y = (edge.first.Y+edge.second.Y)/2-pt.Y;
+					pt.X = (edge.first.X+edge.second.X)/2+pt.X;
+					pt.Y = (edge.first.Y+edge.second.Y)/2+pt.Y;
 					UIVertex src = (UIVertex) edge.first, targ = (UIVertex) edge.second;
 					float d1 = (float)Math.Sqrt(Math.Pow(targ.X-pt.X, 2)+Math.Pow(targ.Y-pt.Y, 2));
 					float d2 = (float)Math.Sqrt(Math.Pow(src.X-targ.X, 2) + Math.Pow(src.Y-targ.Y, 2));
