@@ -189,10 +189,10 @@ namespace Flexivert
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(610, 394);
             this.Controls.Add(this.lstErrors);
-            this.DockableAreas = ((AIMS.Libraries.Forms.Docking.DockAreas)(((((AIMS.Libraries.Forms.Docking.DockAreas.Float | AIMS.Libraries.Forms.Docking.DockAreas.Left) 
-            | AIMS.Libraries.Forms.Docking.DockAreas.Right) 
-            | AIMS.Libraries.Forms.Docking.DockAreas.Top) 
-            | AIMS.Libraries.Forms.Docking.DockAreas.Bottom)));
+            this.DockableAreas = ((AIMS.Libraries.Forms.Docking.DockAreas)(((((AIMS.Libraries.Forms.Docking.DockAreas.Float | AIMS.Libraries.Forms.Docking.DockAreas.DockLeft) 
+            | AIMS.Libraries.Forms.Docking.DockAreas.DockRight) 
+            | AIMS.Libraries.Forms.Docking.DockAreas.DockTop) 
+            | AIMS.Libraries.Forms.Docking.DockAreas.DockBottom)));
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "ErrorList";
             this.TabText = "Error List";

@@ -808,9 +808,9 @@ namespace Flexivert
 			{
 				control.Show();
 				IGraphAlgorithm alg = (IGraphAlgorithm)((ToolStripMenuItem)sender).Tag;
-				// Here the match must be exact or the target must be Both, unlike the bitwise test
+				// Here the match must be exact or the target must be All, unlike the bitwise test
 				// in ApplyAlgorithm.
-				if (control.Graph.Type == alg.Target || alg.Target == GraphTypes.Both)
+				if (control.Graph.Type == alg.Target || alg.Target == GraphTypes.All)
 				{
 					try
 					{
@@ -918,7 +918,7 @@ namespace Flexivert
                         StreamWriter sw = new StreamWriter(fileName);
                         sw.Write(frmScript.Contents);
                         sw.Close();
-                        ApplicationCore.ToolbarActions[ActionCategories.Script].Add(new ScriptToolButton(fileName));
+                        ApplicationCore.ToolbarActions[ActionCategories.Scripts].Add(new ScriptToolButton(fileName));
                     }
                 }
             }

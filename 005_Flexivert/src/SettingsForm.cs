@@ -386,7 +386,7 @@ namespace Flexivert
 
         public ActionCategories Category
         {
-            get { return ActionCategories.Workflow; }
+            get { return ActionCategories.Scripts; }
         }
 
         void action_Perform(object sender, EventArgs args)
