@@ -3,6 +3,7 @@
 // satellite channel where that can be had (the splash screen shows it), else on its console, and
 // exits.
 using System;
+using System.Runtime.CompilerServices;
 using Flexivert.Runtime;
 
 namespace FVUpdate
@@ -13,18 +14,27 @@ namespace FVUpdate
 
         static void Main()
         {
-            FlexivertObject main = null;
             try
             {
-                main = FlexivertIpc.RegisterAsSatellite();
+                if (TellMainInstance())
+                    return;
             }
             catch (Exception)
             {
+                // Started by a path Mono maps (MONO_IOMAP), it may not find the API library
+                // beside it: the console still gets the message.
             }
-            if (main != null && main.CanUpdate)
-                main.SetLoadingMessage(Message);
-            else
-                Console.WriteLine(Message);
+            Console.WriteLine(Message);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static bool TellMainInstance()
+        {
+            FlexivertObject main = FlexivertIpc.RegisterAsSatellite();
+            if (main == null || !main.CanUpdate)
+                return false;
+            main.SetLoadingMessage(Message);
+            return true;
         }
     }
 }
