@@ -21,7 +21,8 @@ namespace Flexivert
             editor.Dock = DockStyle.Fill;
             ApplicationCore.InitSyntax(editor);
             Controls.Add(editor);
-            ToolStrip bar = new ToolStrip(new ToolStripButton("Compile", null, delegate
+            ToolStrip bar = new ToolStrip();
+            bar.Items.Add(new ToolStripButton("Compile", null, delegate
             {
                 Activate();
                 ApplicationCore.FlexivertMain.mnuCompile_Click(this, EventArgs.Empty);

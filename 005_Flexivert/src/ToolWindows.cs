@@ -40,8 +40,9 @@ namespace Flexivert
             cbTarget.DropDownStyle = ComboBoxStyle.DropDownList;
             cbTarget.Items.AddRange(new object[] { "System", "Compiler", "Plug-ins and Scripts" });
             cbTarget.SelectedIndexChanged += delegate { Target = (Targets)cbTarget.SelectedIndex; };
-            ToolStrip bar = new ToolStrip(new ToolStripLabel("Show output from:"), cbTarget,
-                new ToolStripButton("Clear", Properties.Resources.ClearOutput, delegate { texts[(int)target].Length = 0; txtOutput.Clear(); }));
+            ToolStrip bar = new ToolStrip();
+            bar.Items.AddRange(new ToolStripItem[] { new ToolStripLabel("Show output from:"), cbTarget,
+                new ToolStripButton("Clear", Properties.Resources.ClearOutput, delegate { texts[(int)target].Length = 0; txtOutput.Clear(); }) });
             Controls.Add(txtOutput);
             Controls.Add(bar);
             Target = Targets.System;

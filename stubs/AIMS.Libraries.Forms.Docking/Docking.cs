@@ -149,6 +149,16 @@ namespace AIMS.Libraries.Forms.Docking
                 Container.SetActive(this);
         }
 
+        /// <summary>
+        /// Mono keeps a window's old handle when it moves between floating and docked: a new one
+        /// makes it show in its new place.
+        /// </summary>
+        internal void Recreate()
+        {
+            if (IsHandleCreated)
+                RecreateHandle();
+        }
+
         public new bool Focus()
         {
             Activate();
@@ -181,6 +191,7 @@ namespace AIMS.Libraries.Forms.Docking
                 tabs.Height = 160;
                 tabs.Visible = false;
                 tabs.SelectedIndexChanged += Tabs_SelectedIndexChanged;
+                tabs.MouseDown += Tabs_SelectedIndexChanged;
                 sides[side] = tabs;
                 Splitter splitter = new Splitter();
                 splitter.Dock = side;
@@ -189,6 +200,7 @@ namespace AIMS.Libraries.Forms.Docking
                 Controls.Add(tabs);
             }
             documents.SelectedIndexChanged += Tabs_SelectedIndexChanged;
+            documents.MouseDown += Tabs_SelectedIndexChanged;
             documents.BringToFront();
         }
 
@@ -263,9 +275,12 @@ namespace AIMS.Libraries.Forms.Docking
             switch (state)
             {
                 case DockState.Float:
+                    win.Hide();
+                    win.Dock = DockStyle.None;
                     win.TopLevel = true;
                     win.FormBorderStyle = FormBorderStyle.SizableToolWindow;
                     win.Owner = FindForm();
+                    win.Recreate();
                     win.Show();
                     return;
                 case DockState.Document:
@@ -296,6 +311,7 @@ namespace AIMS.Libraries.Forms.Docking
             win.Tab.Controls.Add(win);
             tabs.TabPages.Add(win.Tab);
             tabs.Visible = true;
+            win.Recreate();
             win.Show();
             tabs.SelectedTab = win.Tab;
         }

@@ -70,6 +70,10 @@ namespace Flexivert.Tests
                 "  public void Attach(Graph graph) {{ g = graph; g.Description = (g.Description ?? \"\") + \"{0}\"; }}\n" +
                 "  public void Detach() {{ g.Description += \" detached \"; }} }}";
             GraphForm gf = app.NewGraph(GraphTypes.Directed);
+            // A new graph's code is the language's default, which compiles as it is.
+            app.Ui(() => app.Main.ShowWindow(FlexivertWindows.Document));
+            Compile();
+            Assert.Equal("GraphMacro", gf.Macro.GetType().Name);
             foreach (string n in new[] { "1", "2" })
             {
                 app.Ui(() =>
