@@ -47,20 +47,30 @@ namespace Flexivert
     }
 
     /// <summary>
-    /// Asks the user for one line of text.
+    /// A fixed dialog centred on the main window.
     /// </summary>
-    class InputForm : Form
+    class DialogForm : Form
     {
-        readonly TextBox txtValue = new TextBox();
-
-        InputForm(string message, string title, string value)
+        protected DialogForm(string title, int width, int height)
         {
             Text = title;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             MaximizeBox = MinimizeBox = false;
             ShowInTaskbar = false;
-            ClientSize = new Size(360, 110);
+            ClientSize = new Size(width, height);
+        }
+    }
+
+    /// <summary>
+    /// Asks the user for one line of text.
+    /// </summary>
+    class InputForm : DialogForm
+    {
+        readonly TextBox txtValue = new TextBox();
+
+        InputForm(string message, string title, string value) : base(title, 360, 110)
+        {
             Controls.Add(new Label { Text = message, Location = new Point(12, 9), Size = new Size(336, 30) });
             txtValue.Text = value;
             txtValue.Location = new Point(12, 42);
@@ -86,16 +96,10 @@ namespace Flexivert
         }
     }
 
-    class About : Form
+    class About : DialogForm
     {
-        public About()
+        public About() : base("About Flexivert", 320, 150)
         {
-            Text = "About Flexivert";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = MinimizeBox = false;
-            ShowInTaskbar = false;
-            ClientSize = new Size(320, 150);
             Controls.Add(new PictureBox { Image = Properties.Resources.fv, Location = new Point(12, 12), Size = new Size(48, 48) });
             Controls.Add(new Label
             {

@@ -138,21 +138,15 @@ namespace Flexivert
     /// Puts actions on toolbars: an action dragged from the category's list onto a toolbar's list
     /// is added to it, and Remove takes a button off.
     /// </summary>
-    class CustomizeForm : Form
+    class CustomizeForm : DialogForm
     {
         internal CategoryListBox lstCategories = new CategoryListBox();
         internal MenuItemListBox lstActions = new MenuItemListBox();
         internal ComboBox cbToolbars = new ComboBox();
         internal MenuItemListBox lstButtons = new MenuItemListBox();
 
-        public CustomizeForm()
+        public CustomizeForm() : base("Customize", 600, 400)
         {
-            Text = "Customize";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            StartPosition = FormStartPosition.CenterParent;
-            MaximizeBox = MinimizeBox = false;
-            ShowInTaskbar = false;
-            ClientSize = new Size(600, 400);
             lstCategories.SetBounds(12, 12, 160, 340);
             lstActions.SetBounds(180, 12, 200, 340);
             cbToolbars.SetBounds(390, 12, 200, 21);

@@ -183,6 +183,7 @@ namespace AIMS.Libraries.Forms.Docking
         {
             documents.Dock = DockStyle.Fill;
             Controls.Add(documents);
+            ForwardDrops(documents);
             foreach (DockStyle side in new[] { DockStyle.Left, DockStyle.Right, DockStyle.Top, DockStyle.Bottom })
             {
                 TabControl tabs = new TabControl();
@@ -192,6 +193,7 @@ namespace AIMS.Libraries.Forms.Docking
                 tabs.Visible = false;
                 tabs.SelectedIndexChanged += Tabs_SelectedIndexChanged;
                 tabs.MouseDown += Tabs_SelectedIndexChanged;
+                ForwardDrops(tabs);
                 sides[side] = tabs;
                 Splitter splitter = new Splitter();
                 splitter.Dock = side;
@@ -202,6 +204,16 @@ namespace AIMS.Libraries.Forms.Docking
             documents.SelectedIndexChanged += Tabs_SelectedIndexChanged;
             documents.MouseDown += Tabs_SelectedIndexChanged;
             documents.BringToFront();
+        }
+
+        /// <summary>
+        /// Files dropped on the tabs reach the container's own drag handlers.
+        /// </summary>
+        void ForwardDrops(TabControl tabs)
+        {
+            tabs.AllowDrop = true;
+            tabs.DragEnter += delegate (object s, DragEventArgs e) { OnDragEnter(e); };
+            tabs.DragDrop += delegate (object s, DragEventArgs e) { OnDragDrop(e); };
         }
 
         public IDockableWindow ActiveContent
