@@ -316,8 +316,11 @@ namespace Flexivert
             pauseBreakable = breakable;
             paused = true;
             UpdatePauseButtons();
-            if (!noPausing)
+            if (!noPausing && !hold)
+            {
+                wake.Reset();
                 wake.WaitOne(ms);
+            }
             while (hold)
                 wake.WaitOne();
             paused = false;
