@@ -246,6 +246,44 @@ namespace Flexivert.Tests
         }
 
         [Fact]
+        public void RegularGraphRefusesWrongInputsWithAMessage()
+        {
+            GraphForm gf = app.NewGraph(GraphTypes.Undirected);
+            foreach (int[] input in new[] { new[] { 3, 3 }, new[] { 5, 3 } })
+            {
+                bool shown = false;
+                app.OnDialog(f =>
+                {
+                    shown = true;
+                    f.DialogResult = DialogResult.OK;
+                    return true;
+                });
+                Flexivert.Plugins.RegularGraph.RegularGraph gen = new Flexivert.Plugins.RegularGraph.RegularGraph { VertexCount = input[0], Order = input[1] };
+                Assert.False(app.Ui(() => gen.InsertInto(gf.Graph, new RectangleF(0, 0, 200, 200))));
+                Assert.True(shown);
+                Assert.Equal(0, gf.Graph.VertexCount);
+            }
+            app.CloseGraph(gf);
+        }
+
+        [Fact]
+        public void AnAlgorithmForAnotherGraphTypeIsRefused()
+        {
+            GraphForm gf = Document(GraphTypes.Directed, Circle(3), 0, 1, 1, 2, 2, 0);
+            string title = null;
+            app.OnDialog(f =>
+            {
+                title = f.Text;
+                f.DialogResult = DialogResult.OK;
+                return true;
+            });
+            RunFromMenu(gf, "Find Clique(s)");
+            Assert.Equal("Flexivert", title);
+            Assert.DoesNotContain(gf.Graph.GetAllEdges(), e => ((UIEdge)e).Marked);
+            app.CloseGraph(gf);
+        }
+
+        [Fact]
         public void OpenXmlAndXlsThenSaveAsSvgAndXml()
         {
             string dir = Path.Combine(Path.GetTempPath(), "flexivert-open");
