@@ -212,6 +212,37 @@ namespace Flexivert.Tests
             app.CloseGraph(gf);
         }
 
+        class Failing : IGraphAlgorithm
+        {
+            public string DisplayName { get { return "Failing"; } }
+            public GraphTypes Target { get { return GraphTypes.All; } }
+            public IGraphReport Apply(Graph graph, IGraphContext context) { throw new System.InvalidOperationException("plug-in failed"); }
+        }
+
+        [Fact]
+        public void AFailingAlgorithmIsReportedInTheOutput()
+        {
+            GraphForm gf = app.NewGraph(GraphTypes.Directed);
+            string title = null;
+            app.OnDialog(f =>
+            {
+                title = f.Text;
+                f.DialogResult = DialogResult.OK;
+                return true;
+            });
+            app.Ui(() => Assert.True(gf.Apply(new Failing())));
+            app.WaitForAlgorithm(gf);
+            ProgramFixture.WaitFor(() => title != null, 10);
+            Assert.Equal("Flexivert", title);
+            app.Ui(() =>
+            {
+                OutputForm output = ProgramFixture.Field<OutputForm>(app.Main, "frmOutput");
+                output.Target = OutputForm.Targets.System;
+                Assert.Contains("plug-in failed", output.Controls.OfType<TextBox>().First().Text);
+            });
+            app.CloseGraph(gf);
+        }
+
         [Fact]
         public void CoreAlgorithmOpensItsGraphAsASecondDocument()
         {

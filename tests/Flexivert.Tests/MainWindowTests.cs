@@ -62,7 +62,8 @@ namespace Flexivert.Tests
                 Assert.True(ApplicationCore.Settings.CheckForUpdates);
                 OutputForm output = ProgramFixture.Field<OutputForm>(app.Main, "frmOutput");
                 output.Target = OutputForm.Targets.System;
-                Assert.Equal("", output.Controls.OfType<TextBox>().First().Text);
+                Assert.DoesNotContain("could not be loaded", output.Controls.OfType<TextBox>().First().Text);
+                Assert.DoesNotContain("at Flexivert.ApplicationCore", output.Controls.OfType<TextBox>().First().Text);
             });
         }
 
