@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -223,17 +224,11 @@ namespace Flexivert.Tests
         public void AFailingAlgorithmIsReportedInTheOutput()
         {
             GraphForm gf = app.NewGraph(GraphTypes.Directed);
-            string title = null;
-            app.OnDialog(f =>
-            {
-                title = f.Text;
-                f.DialogResult = DialogResult.OK;
-                return true;
-            });
+            Func<string> title = app.AnswerDialog(DialogResult.OK);
             app.Ui(() => Assert.True(gf.Apply(new Failing())));
             app.WaitForAlgorithm(gf);
-            ProgramFixture.WaitFor(() => title != null, 10);
-            Assert.Equal("Flexivert", title);
+            ProgramFixture.WaitFor(() => title() != null, 10);
+            Assert.Equal("Flexivert", title());
             app.Ui(() =>
             {
                 OutputForm output = ProgramFixture.Field<OutputForm>(app.Main, "frmOutput");
@@ -282,16 +277,10 @@ namespace Flexivert.Tests
             GraphForm gf = app.NewGraph(GraphTypes.Undirected);
             foreach (int[] input in new[] { new[] { 3, 3 }, new[] { 5, 3 } })
             {
-                bool shown = false;
-                app.OnDialog(f =>
-                {
-                    shown = true;
-                    f.DialogResult = DialogResult.OK;
-                    return true;
-                });
+                Func<string> shown = app.AnswerDialog(DialogResult.OK);
                 Flexivert.Plugins.RegularGraph.RegularGraph gen = new Flexivert.Plugins.RegularGraph.RegularGraph { VertexCount = input[0], Order = input[1] };
                 Assert.False(app.Ui(() => gen.InsertInto(gf.Graph, new RectangleF(0, 0, 200, 200))));
-                Assert.True(shown);
+                Assert.NotNull(shown());
                 Assert.Equal(0, gf.Graph.VertexCount);
             }
             app.CloseGraph(gf);
@@ -301,15 +290,9 @@ namespace Flexivert.Tests
         public void AnAlgorithmForAnotherGraphTypeIsRefused()
         {
             GraphForm gf = Document(GraphTypes.Directed, Circle(3), 0, 1, 1, 2, 2, 0);
-            string title = null;
-            app.OnDialog(f =>
-            {
-                title = f.Text;
-                f.DialogResult = DialogResult.OK;
-                return true;
-            });
+            Func<string> title = app.AnswerDialog(DialogResult.OK);
             RunFromMenu(gf, "Find Clique(s)");
-            Assert.Equal("Flexivert", title);
+            Assert.Equal("Flexivert", title());
             Assert.DoesNotContain(gf.Graph.GetAllEdges(), e => ((UIEdge)e).Marked);
             app.CloseGraph(gf);
         }
@@ -350,19 +333,13 @@ namespace Flexivert.Tests
         public void CancellingTheCloseOfAnUnsavedGraphKeepsItOpen()
         {
             GraphForm gf = app.NewGraph(GraphTypes.Directed);
-            string question = null;
-            app.OnDialog(f =>
-            {
-                question = f.Text;
-                f.DialogResult = DialogResult.Cancel;
-                return true;
-            });
+            Func<string> question = app.AnswerDialog(DialogResult.Cancel);
             app.Ui(() =>
             {
                 gf.SetSaved(false);
                 gf.Close();
             });
-            Assert.Equal("Flexivert", question);
+            Assert.Equal("Flexivert", question());
             Assert.False(gf.IsDisposed);
             Assert.Contains(gf, app.Ui(() => app.Dock.Documents));
             app.CloseGraph(gf);

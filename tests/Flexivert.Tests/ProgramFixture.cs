@@ -106,6 +106,22 @@ namespace Flexivert.Tests
             watcher.Start();
         }
 
+        /// <summary>
+        /// Answers the next modal dialog with result; the function returned gives the dialog's
+        /// title once it has been answered.
+        /// </summary>
+        internal Func<string> AnswerDialog(DialogResult result)
+        {
+            string title = null;
+            OnDialog(f =>
+            {
+                title = f.Text;
+                f.DialogResult = result;
+                return true;
+            });
+            return () => title;
+        }
+
         internal static T Field<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -37,16 +38,10 @@ namespace Flexivert.Tests
         public void ACompileErrorOnTheSecondLineFillsTheErrorList()
         {
             GraphForm gf = app.NewGraph(GraphTypes.Undirected);
-            string alert = null;
-            app.OnDialog(f =>
-            {
-                alert = f.Text;
-                f.DialogResult = DialogResult.OK;
-                return true;
-            });
+            Func<string> alert = app.AnswerDialog(DialogResult.OK);
             app.Ui(() => app.Main.PasteNewScript("int a = 1;\nint b = a +;"));
             Compile();
-            Assert.Equal("Quick Script", alert);
+            Assert.Equal("Quick Script", alert());
             app.Ui(() =>
             {
                 ErrorList errors = ProgramFixture.Field<ErrorList>(app.Main, "frmErrors");
@@ -120,11 +115,7 @@ namespace Flexivert.Tests
             GraphForm gf = app.NewGraph(GraphTypes.Undirected);
             string file = Path.Combine(Path.GetTempPath(), "two-vertices.fvs");
             File.WriteAllText(file, "graph.AddVertex(new UIVertex(1, 1));\ngraph.AddVertex(new UIVertex(9, 9));");
-            app.OnDialog(f =>
-            {
-                f.DialogResult = DialogResult.Yes;
-                return true;
-            });
+            app.AnswerDialog(DialogResult.Yes);
             app.Ui(() => app.Main.OpenFile(file));
             Assert.Equal(2, gf.Graph.VertexCount);
             app.CloseGraph(gf);
