@@ -34,7 +34,7 @@ namespace Flexivert
             {
                 System.Reflection.FieldInfo f = GetType().GetField(n.Name);
                 if (f != null)
-                    f.SetValue(this, f.FieldType == typeof(bool) ? (object)bool.Parse(n.InnerText) : n.InnerText);
+                    f.SetValue(this, f.FieldType == typeof(bool) ? (object)bool.Parse(n.InnerText) : n.InnerText.Trim());
             }
         }
 
