@@ -525,11 +525,12 @@ namespace Flexivert
         #endregion
 
         /// <summary>
-        /// An unsaved graph asks first: Yes saves, No discards, Cancel keeps it open.
+        /// An unsaved graph asks first: Yes saves, No discards, Cancel keeps it open. Mono's
+        /// Application.Exit asks again the documents that the main window has already closed.
         /// </summary>
         void GraphForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (saved)
+            if (saved || IsDisposed)
                 return;
             DialogResult answer = MessageBox.Show(ApplicationCore.FlexivertMain, "Do you want to save the changes to '" + Text + "'?", "Flexivert",
                 MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);

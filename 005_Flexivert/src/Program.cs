@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using Flexivert.Runtime;
 
@@ -33,8 +34,26 @@ namespace Flexivert
                 }
             }
             Application.EnableVisualStyles();
+            Application.ThreadException += ShowException;
             Application.Run(new FlexivertMain());
             ApplicationCore.SaveSettings();
+        }
+
+        /// <summary>
+        /// What .NET does by default with an exception that a handler of the window raises (Mono
+        /// would end the program): it is shown in ThreadExceptionDialog, and the program ends only
+        /// when the user quits there.
+        /// </summary>
+        internal static void ShowException(object sender, ThreadExceptionEventArgs e)
+        {
+            using (ThreadExceptionDialog dlg = new ThreadExceptionDialog(e.Exception))
+            {
+                // Mono's dialog ends the program itself when Abort is clicked; .NET's only answers Abort.
+                if (dlg.ShowDialog() == DialogResult.Abort && Type.GetType("Mono.Runtime") == null)
+                {
+                    Application.Exit();
+                }
+            }
         }
     }
 }
