@@ -154,6 +154,11 @@ namespace Flexivert
                     {
                         ((ToolStripSplitButton)ret).DefaultItem = ((ToolStripSplitButton)ret).DropDownItems[1];
                     }
+                    // Mono's split button raises ButtonClick without clicking its DefaultItem, as .NET's does.
+                    if (System.Type.GetType("Mono.Runtime") != null)
+                    {
+                        ((ToolStripSplitButton)ret).ButtonClick += delegate { ApplicationCore.FlexivertMain.CreateGraph(ApplicationCore.Settings.UndirectedDefault ? GraphTypes.Undirected : GraphTypes.Directed); };
+                    }
                     break;
                 case "open":
                     ret = new ToolStripButton(text, Images.OpenDocument, new EventHandler(ApplicationCore.FlexivertMain.OpenFile));
