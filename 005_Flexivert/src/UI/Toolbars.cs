@@ -125,7 +125,21 @@ namespace Flexivert.UI
             ToolStripPanel panel = pane == ToolStripPanes.Bottom ? container.BottomToolStripPanel :
                 pane == ToolStripPanes.Left ? container.LeftToolStripPanel :
                 pane == ToolStripPanes.Right ? container.RightToolStripPanel : container.TopToolStripPanel;
+            // Mono's panel ignores the point and puts its strips in rows, one after another; a strip
+            // that is shown as it joins is then put back where it was made.
+            strip.Visible = false;
             panel.Join(strip, location);
+            // The strip's place is kept as it changes, since it is gone from its panel at exit.
+            EventHandler keepPlace = delegate
+            {
+                if (strip.Parent != null && strip.Parent.Visible)
+                {
+                    location = strip.Location;
+                    pane = Pane;
+                }
+            };
+            keepPlace(strip, EventArgs.Empty);
+            strip.LocationChanged += keepPlace;
             strip.Visible = visible;
             // Only the user's showing and hiding counts, not the window's own.
             strip.VisibleChanged += delegate
