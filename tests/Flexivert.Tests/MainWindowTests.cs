@@ -1,3 +1,5 @@
+using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -86,6 +88,73 @@ namespace Flexivert.Tests
                 Item(app.Main.mnuToolbarContext.Items, "View").PerformClick();
                 Assert.True(Strip("View").Visible);
             });
+        }
+
+        [Fact]
+        public void ToolbarsLieSideBySideAndKeepTheirPlacesWhenTheWindowIsGone()
+        {
+            app.Ui(() =>
+            {
+                ToolStrip[] strips = { Strip("Standard"), Strip("View"), Strip("Algorithms") };
+                for (int i = 1; i < strips.Length; i++)
+                    Assert.True(strips[i].Left >= strips[i - 1].Right, strips[i].Text + " lies under " + strips[i - 1].Text);
+            });
+            UI.ToolbarManager tbm = new UI.ToolbarManager();
+            tbm.AddToolBar(new Toolbar("First") { Location = new Point(3, 0) });
+            tbm.AddToolBar(new Toolbar("Second") { Location = new Point(400, 0) });
+            Point[] shown = app.Ui(() =>
+            {
+                using (Form window = new Form())
+                {
+                    ToolStripContainer container = new ToolStripContainer { Dock = DockStyle.Fill };
+                    window.Controls.Add(container);
+                    window.Show();
+                    tbm.RenderToolStrip(container);
+                    return tbm.Items.Select(t => container.TopToolStripPanel.Controls.Cast<Control>().First(s => s.Text == t.Name).Location).ToArray();
+                }
+            });
+            Assert.Equal(shown, tbm.Items.Select(t => t.Location).ToArray());
+        }
+
+        [Fact]
+        public void TheNewButtonOpensTheGraphTypeThatTheOptionsSay()
+        {
+            foreach (bool undirected in new[] { true, false })
+            {
+                GraphForm gf = app.Ui(() =>
+                {
+                    int before = app.Dock.Documents.Length;
+                    ApplicationCore.Settings.UndirectedDefault = undirected;
+                    ((ToolStripSplitButton)Strip("Standard").Items[0]).PerformButtonClick();
+                    Assert.Equal(before + 1, app.Dock.Documents.Length);
+                    return (GraphForm)app.Dock.ActiveDocument;
+                });
+                Assert.Equal(undirected ? GraphTypes.Undirected : GraphTypes.Directed, gf.Graph.Type);
+                app.CloseGraph(gf);
+            }
+        }
+
+        [Fact]
+        public void AnExceptionInAHandlerIsShownAndTheProgramGoesOn()
+        {
+            bool shown = false;
+            app.OnDialog(f =>
+            {
+                shown = f is ThreadExceptionDialog;
+                f.DialogResult = DialogResult.Ignore;
+                return true;
+            });
+            Label label = new Label();
+            label.Paint += delegate
+            {
+                label.Dispose();
+                throw new InvalidOperationException("raised in a handler");
+            };
+            app.Ui(() => app.Main.Controls.Add(label));
+            ProgramFixture.WaitFor(() => shown, 30);
+            GraphForm gf = app.NewGraph(GraphTypes.Directed);
+            Assert.True(app.Ui(() => app.Main.Visible && label.IsDisposed));
+            app.CloseGraph(gf);
         }
 
         [Fact]

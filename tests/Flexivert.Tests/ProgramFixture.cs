@@ -46,6 +46,7 @@ namespace Flexivert.Tests
             Thread ui = new Thread(delegate ()
             {
                 Main = new FlexivertMain();
+                Application.ThreadException += Program.ShowException;
                 Application.Run(Main);
             });
             ui.SetApartmentState(ApartmentState.STA);
