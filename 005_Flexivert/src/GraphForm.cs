@@ -38,7 +38,7 @@ namespace Flexivert
         bool moved, selecting;
 
         Thread worker;
-        volatile bool paused, pauseBreakable, hold;
+        volatile bool pauseBreakable, hold;
         readonly ManualResetEvent wake = new ManualResetEvent(false);
 
         public GraphForm(Graph g, string code)
@@ -131,9 +131,12 @@ namespace Flexivert
             get { return selected; }
         }
 
+        /// <summary>
+        /// Whether the user holds the running algorithm (the Pause button shows Resume).
+        /// </summary>
         public bool Paused
         {
-            get { return paused; }
+            get { return hold; }
         }
 
         public bool PauseBreakable
@@ -179,7 +182,7 @@ namespace Flexivert
 
         void Finished(IGraphAlgorithm alg, IGraphReport report)
         {
-            paused = hold = false;
+            hold = false;
             InvalidatePlotting();
             SetSaved(false);
             ApplicationCore.FlexivertMain.UpdatePauseButtons();
@@ -305,26 +308,23 @@ namespace Flexivert
         }
 
         /// <summary>
-        /// Called by a running algorithm: waits ms (not at all when No pausing is checked), and
-        /// holds there while the user has paused it.
+        /// Called by a running algorithm: waits ms (not at all when No pausing is checked); at a
+        /// breakable pause it then holds while the user has paused it.
         /// </summary>
         public void Pause(int ms, bool breakable)
         {
-            bool noPausing = ApplicationCore.Settings.NoPausing;
-            if (noPausing && !hold)
-                return;
-            pauseBreakable = breakable;
-            paused = true;
-            UpdatePauseButtons();
-            if (!noPausing && !hold)
+            if (pauseBreakable != breakable)
+            {
+                pauseBreakable = breakable;
+                UpdatePauseButtons();
+            }
+            if (!ApplicationCore.Settings.NoPausing)
             {
                 wake.Reset();
                 wake.WaitOne(ms);
             }
-            while (hold)
+            while (hold && breakable)
                 wake.WaitOne();
-            paused = false;
-            UpdatePauseButtons();
         }
 
         public IGraphFactory GenerateGraphFactory()
@@ -333,18 +333,20 @@ namespace Flexivert
         }
 
         /// <summary>
-        /// The running algorithm holds at its next pause until Resume.
+        /// The user holds the running algorithm: it stops at its next breakable pause until Resume.
         /// </summary>
         public void Pause()
         {
             wake.Reset();
             hold = true;
+            UpdatePauseButtons();
         }
 
         public void Resume()
         {
             hold = false;
             wake.Set();
+            UpdatePauseButtons();
         }
 
         void UpdatePauseButtons()

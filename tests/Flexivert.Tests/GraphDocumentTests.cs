@@ -191,25 +191,29 @@ namespace Flexivert.Tests
         [Fact]
         public void PauseHoldsARunningAlgorithmUntilResume()
         {
-            GraphForm gf = Document(GraphTypes.Undirected, Circle(2), 0, 1);
+            GraphForm gf = Document(GraphTypes.Undirected, Circle(3), 0, 1, 1, 2);
+            Color uncoloured = gf.Graph[0].Color;
+            Func<int> coloured = () => app.Ui(() => Enumerable.Range(0, 3).Count(i => gf.Graph[i].Color != uncoloured));
             app.Ui(() =>
             {
                 Assert.True(gf.Apply(new GraphColoring.VertexColoring()));
                 Assert.False(gf.Apply(new Rearrange()));
-                app.Main.btnPause_Click(app.Main, System.EventArgs.Empty);
             });
-            ProgramFixture.WaitFor(() => gf.Paused, 10);
-            System.Threading.Thread.Sleep(1500);
-            Assert.True(gf.Paused);
+            // A vertex coloured: the algorithm is in the timed wait after it.
+            ProgramFixture.WaitFor(() => coloured() == 1, 10);
+            app.Ui(() => app.Main.btnPause_Click(app.Main, System.EventArgs.Empty));
+            System.Threading.Thread.Sleep(2500);
+            Assert.Equal(1, coloured());
             Assert.True(ProgramFixture.Field<System.Threading.Thread>(gf, "worker").IsAlive);
             app.Ui(() =>
             {
                 Assert.True(app.Main.ButtonState.PauseActive);
+                Assert.True(app.Main.ButtonState.PauseEnabled);
                 app.Main.btnPause_Click(app.Main, System.EventArgs.Empty);
             });
             app.WaitForAlgorithm(gf);
             Assert.False(gf.Paused);
-            Assert.NotEqual(gf.Graph[0].Color, gf.Graph[1].Color);
+            Assert.Equal(3, coloured());
             app.CloseGraph(gf);
         }
 
