@@ -336,7 +336,7 @@ private string EdgeString(int ix, Edge edge, Dictionary<uint, int> indexMap)
 	pt.X -= (ed.first.X+ed.second.X) / 2;
 	pt.Y -= (ed.first.Y+ed.second.Y) / 2;
 	
-	s += GetDataString("e_Show Weight", "true");
+	s += GetDataString("e_Show Weight", "false");
 	s += GetDataString("e_Mark", ed.Marked.ToString().ToLower());
 	s += GetDataString("e_Weight", "0");
 	s += GetDataString("e_Stroke", "solid");

@@ -65,6 +65,7 @@ namespace Flexivert.Tests
             Assert.NotNull(actual[actual[1], actual[2]]);
             Assert.Equal(0.5f, curved.CurveAngle, 3);
             Assert.Equal(0.8f, curved.CurveControlPoint, 3);
+            Assert.Equal("7", curved.Label);
         }
 
         [Fact]
@@ -77,7 +78,6 @@ namespace Flexivert.Tests
 
             Graph back = xls.Load(file);
             AssertSameShape(g, back);
-            Assert.Equal("7", back[back[0], back[1]].Label);
             Assert.Null(back[back[1], back[0]]);
 
             ExcelFile book = new ExcelFile();
