@@ -45,6 +45,9 @@ namespace Flexivert.Plugins.RegularGraph
             if (Order < VertexCount)
                 if ((Order * VertexCount) % 2 == 0)
                 {
+                    // The new vertices come after those the graph already holds.
+                    int first = graph.VertexCount;
+
                     //calculate the radius
 
                     double r = rect.Width / 2f;
@@ -61,17 +64,22 @@ namespace Flexivert.Plugins.RegularGraph
                     for (int i = 0; i < VertexCount; i++)
                         for (int j = 0; j < VertexCount; j++)
                             if (i != j)
-                                graph.AddEdge(new UIEdge(graph[i],graph[j]));
+                                graph.AddEdge(new UIEdge(graph[first + i],graph[first + j]));
 
                     // Each k removes the edges from every vertex to the vertex k steps ahead,
                     // wrapping past the end, so each vertex loses two edges per k. Example:
-                    // VertexCount 6, Order 3 gives k = 1 only, so degree goes from 5 to 3.
+                    // VertexCount 6, Order 3 gives k = 1 only, so degree goes from 5 to 3. When
+                    // VertexCount - Order - 1 is odd, each vertex then loses the edge to the vertex
+                    // opposite it: VertexCount 6, Order 2 goes from 5 to 3 to 2.
                     for (int k = 1; k <= (VertexCount - Order - 1) / 2; k++)
                         for (int i = 0; i < VertexCount; i++)
                             if (i + k < VertexCount)
-                                graph.RemoveEdge(graph[i], graph[i + k]);
+                                graph.RemoveEdge(graph[first + i], graph[first + i + k]);
                             else
-                                graph.RemoveEdge(graph[i], graph[(i + k) - VertexCount]);
+                                graph.RemoveEdge(graph[first + i], graph[first + (i + k) - VertexCount]);
+                    if ((VertexCount - Order - 1) % 2 == 1)
+                        for (int i = 0; i < VertexCount / 2; i++)
+                            graph.RemoveEdge(graph[first + i], graph[first + i + VertexCount / 2]);
 
                     return true;
                 }

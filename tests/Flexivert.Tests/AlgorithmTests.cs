@@ -180,14 +180,17 @@ namespace Flexivert.Tests
         }
 
         [Fact]
-        public void RegularGraphOfSixVerticesOfDegreeThree()
+        public void RegularGraphOfOrderTwoGoesBesideTheVerticesAlreadyThere()
         {
-            Graph g = Make(false, 0);
-            Assert.True(new RegularGraph { VertexCount = 6, Order = 3 }.InsertInto(g, new RectangleF(0, 0, 200, 200)));
-            Assert.Equal(6, g.VertexCount);
-            Assert.Equal(9, g.GetAllEdges().Count);
-            for (int i = 0; i < 6; i++)
-                Assert.Equal(3, g[i].InDegree);
+            Graph g = Make(false, 2, 0, 1);
+            Assert.True(new RegularGraph { VertexCount = 6, Order = 2 }.InsertInto(g, new RectangleF(0, 0, 200, 200)));
+            Assert.Equal(8, g.VertexCount);
+            Assert.Equal(7, g.GetAllEdges().Count);
+            Assert.NotNull(g[g[0], g[1]]);
+            Assert.Equal(1, g[0].InDegree);
+            Assert.Equal(1, g[1].InDegree);
+            for (int i = 2; i < 8; i++)
+                Assert.Equal(2, g[i].InDegree);
         }
 
         [Fact]
