@@ -159,10 +159,13 @@ namespace AIMS.Libraries.Forms.Docking
                 RecreateHandle();
         }
 
+        /// <summary>
+        /// The focus goes on to the window's first control, as it does in a form that is activated.
+        /// </summary>
         public new bool Focus()
         {
             Activate();
-            return base.Focus();
+            return SelectNextControl(null, true, true, true, false) || base.Focus();
         }
     }
 
@@ -335,6 +338,9 @@ namespace AIMS.Libraries.Forms.Docking
             TabControl tabs = (TabControl)win.Tab.Parent;
             win.Tab.Controls.Remove(win);
             tabs.TabPages.Remove(win.Tab);
+            // Mono leaves hidden the page that comes to the selected index in the removed one's place.
+            if (tabs.SelectedTab != null)
+                tabs.SelectedTab.Show();
             win.Tab.Dispose();
             win.Tab = null;
             if (tabs != documents)
