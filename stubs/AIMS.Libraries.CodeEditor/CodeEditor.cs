@@ -52,6 +52,7 @@ namespace AIMS.Libraries.CodeEditor
         readonly EditorDocument document;
         readonly EditorCaret caret;
         bool colouring;
+        int editStart;
 
         public CodeEditorControl()
         {
@@ -61,14 +62,21 @@ namespace AIMS.Libraries.CodeEditor
             box.AcceptsTab = true;
             box.WordWrap = false;
             box.Font = new Font(FontFamily.GenericMonospace, 10);
-            box.TextChanged += delegate { Colour(); OnTextChanged(EventArgs.Empty); };
+            // A key colours the lines from where the edit began to the caret; a new text, all of it.
+            box.KeyDown += delegate { editStart = box.SelectionStart; };
+            box.TextChanged += delegate { Colour(Math.Min(editStart, box.SelectionStart), box.SelectionStart); OnTextChanged(EventArgs.Empty); };
+            box.HandleCreated += delegate { box.BeginInvoke(new Action(delegate { Colour(0, box.TextLength); })); };
             Controls.Add(box);
         }
 
         public override string Text
         {
             get { return box.Text; }
-            set { box.Text = value; }
+            set
+            {
+                box.Text = value;
+                Colour(0, box.TextLength);
+            }
         }
 
         public EditorDocument Document
@@ -100,22 +108,26 @@ namespace AIMS.Libraries.CodeEditor
         }
 
         /// <summary>
-        /// Keywords blue, the rest black; the caret stays where it was.
+        /// Keywords blue, the rest black, in the lines that hold the characters from one index to
+        /// another; the caret stays where it was.
         /// </summary>
-        internal void Colour()
+        internal void Colour(int from, int to)
         {
             Language lang = document.Parser.Language;
             if (colouring || lang == null)
                 return;
             colouring = true;
             int start = box.SelectionStart, length = box.SelectionLength;
-            box.SelectAll();
+            int first = box.GetFirstCharIndexFromLine(box.GetLineFromCharIndex(from));
+            int next = box.GetLineFromCharIndex(to) + 1;
+            int end = next < box.Lines.Length ? box.GetFirstCharIndexFromLine(next) : box.TextLength;
+            box.Select(first, end - first);
             box.SelectionColor = Color.Black;
-            foreach (Match m in Regex.Matches(box.Text, @"\b\w+\b"))
+            foreach (Match m in Regex.Matches(box.Text.Substring(first, end - first), @"\b\w+\b"))
             {
                 if (lang.Keywords.Contains(m.Value))
                 {
-                    box.Select(m.Index, m.Length);
+                    box.Select(first + m.Index, m.Length);
                     box.SelectionColor = Color.Blue;
                 }
             }
@@ -152,7 +164,7 @@ namespace AIMS.Libraries.CodeEditor
         public void Init(Language language)
         {
             Language = language;
-            editor.Colour();
+            editor.Colour(0, editor.Text.Length);
         }
     }
 
