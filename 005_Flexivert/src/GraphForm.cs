@@ -337,6 +337,8 @@ namespace Flexivert
         /// </summary>
         public void Pause()
         {
+            if (worker == null || !worker.IsAlive)
+                return;
             wake.Reset();
             hold = true;
             UpdatePauseButtons();
