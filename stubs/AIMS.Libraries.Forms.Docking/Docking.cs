@@ -172,7 +172,7 @@ namespace AIMS.Libraries.Forms.Docking
     /// <summary>
     /// The docking area: a tab control for documents in the middle and one for each side.
     /// </summary>
-    public class DockContainer : Panel
+    public class DockContainer : Panel, IMessageFilter
     {
         readonly TabControl documents = new TabControl();
         readonly Dictionary<DockStyle, TabControl> sides = new Dictionary<DockStyle, TabControl>();
@@ -207,6 +207,25 @@ namespace AIMS.Libraries.Forms.Docking
             documents.SelectedIndexChanged += Tabs_SelectedIndexChanged;
             documents.MouseDown += Tabs_SelectedIndexChanged;
             documents.BringToFront();
+            Application.AddMessageFilter(this);
+            Disposed += delegate { Application.RemoveMessageFilter(this); };
+        }
+
+        /// <summary>
+        /// A mouse button (left, right or middle) pressed inside a window's content, docked or
+        /// floating, makes it the active content: Mono raises no Enter for a form inside a tab, nor
+        /// Activated for a floating one without a window manager.
+        /// </summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            if (m.Msg == 0x201 || m.Msg == 0x204 || m.Msg == 0x207)
+                for (Control c = Control.FromHandle(m.HWnd); c != null; c = c.Parent)
+                    if (c is DockableWindow)
+                    {
+                        SetActive((DockableWindow)c);
+                        break;
+                    }
+            return false;
         }
 
         /// <summary>
