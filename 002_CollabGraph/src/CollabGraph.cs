@@ -48,6 +48,7 @@ namespace CollabGraph
 			avForm.ShowDialog();
 
 			avls = avForm.GetSelectedAuthors();
+			avForm.Dispose();
 			
 			// Place all of our vertices somewhere.
 			float radius = Math.Min(rect.Width, rect.Height) / 2;
@@ -68,10 +69,10 @@ namespace CollabGraph
 			// Build the collaboration relationships.
 			foreach (AuthorVertex a1 in avls)
 			{
-				// Every ordered pair is queried, an author with itself too, so n authors cost n*n
-				// calls; each unordered pair is asked twice.
-				foreach (AuthorVertex a2 in avls)
+				// Each pair of two different authors is queried once, with the later one second.
+				for (int j = avls.IndexOf(a1) + 1; j < avls.Count; j++)
 				{
+					AuthorVertex a2 = avls[j];
 					SqlCommand cmd = conn.CreateCommand();
 					cmd.CommandType = CommandType.StoredProcedure;
 					cmd.CommandText = "GetCollaborations";

@@ -48,7 +48,8 @@ namespace Flexivert.Tests
             Process server = StartServer(out port);
             try
             {
-                GraphForm gf = app.NewGraph(GraphTypes.Undirected);
+                // A directed graph would show a second edge for the pair asked the other way round.
+                GraphForm gf = app.NewGraph(GraphTypes.Directed);
                 CollabGraph.CollabGraph gen = new CollabGraph.CollabGraph();
                 gen.ConnectionString = "Data Source=127.0.0.1," + port + ";User ID=sa;Password=stand-in";
                 List<string> steps = new List<string>();
