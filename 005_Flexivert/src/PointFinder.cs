@@ -41,7 +41,7 @@ namespace Flexivert
             int r = (int)(p.X / _rw);
             int c = (int)(p.Y / _rh);
 
-            int key = r << (10 + c);
+            int key = (r << 10) + c;
 
             PointRegion pr;
             // A missing key throws here, and the catch creates and stores the cell.
@@ -68,7 +68,7 @@ namespace Flexivert
             int r = (int)(p.X / _rw);
             int c = (int)(p.Y / _rh);
 
-            int key = r << (10 + c);
+            int key = (r << 10) + c;
             try
             {
                 PointRegion pr = lst[key];
@@ -86,7 +86,7 @@ namespace Flexivert
             int r = (int)(p.X / _rw);
             int c = (int)(p.Y / _rh);
 
-            int key = r << (10 + c);
+            int key = (r << 10) + c;
 
             try
             {

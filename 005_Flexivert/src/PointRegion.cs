@@ -36,15 +36,17 @@ namespace Flexivert {
 			for (int i = 0; i < objects.Count; ++i) {
 				if (objects[i] is UIVertex) {
 					UIVertex v = (UIVertex)objects[i];
-					if (v.X == p.X && v.Y == p.Y)
-						objects.RemoveAt(i);
+					// A vertex is added under its four points, each Size away from its centre.
+					if ((p.X == v.X - v.Size || p.X == v.X + v.Size) && p.Y == v.Y ||
+						p.X == v.X && (p.Y == v.Y - v.Size || p.Y == v.Y + v.Size))
+						objects.RemoveAt(i--);
 				} else if (objects[i] is UIEdge) {
 					UIEdge e = (UIEdge)objects[i];
 					// Edges are matched by their midpoint, so the point given must equal that
 					// midpoint exactly, as floats.
 					PointF m = FVMath.CalcMidPoint(e, e.CurveAngle, e.CurveControlPoint);
 					if (m.X == p.X && m.Y == p.Y)
-						objects.RemoveAt(i);
+						objects.RemoveAt(i--);
 				}
 			}
 		}

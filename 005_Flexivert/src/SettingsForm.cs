@@ -479,10 +479,10 @@ namespace Flexivert
         public void RemoveVertex(UIVertex vertex)
         {
             graph.RemoveVertex(vertex);
-            pf.Remove(new PointF(vertex.X - vertex.Size / zoom, vertex.Y));
-            pf.Remove(new PointF(vertex.X + vertex.Size / zoom, vertex.Y));
-            pf.Remove(new PointF(vertex.X, vertex.Y - vertex.Size / zoom));
-            pf.Remove(new PointF(vertex.X, vertex.Y + vertex.Size / zoom));
+            pf.Remove(new PointF(vertex.X - vertex.Size, vertex.Y));
+            pf.Remove(new PointF(vertex.X + vertex.Size, vertex.Y));
+            pf.Remove(new PointF(vertex.X, vertex.Y - vertex.Size));
+            pf.Remove(new PointF(vertex.X, vertex.Y + vertex.Size));
         }
 
         public void MoveEdgeControlPoint(UIEdge se, PointF newPos)

@@ -144,6 +144,17 @@ namespace Flexivert.Tests
         }
 
         [Fact]
+        public void ARemovedVertexIsNoLongerHitWhenZoomed()
+        {
+            UIVertex v = new UIVertex(130, 50);
+            GraphUIWrapper wrapper = new GraphUIWrapper(AlgorithmTests.Make(false, 0), 2);
+            wrapper.AddVertex(v);
+            Assert.Same(v, wrapper.GetObjectAt(new PointF(130, 50)));
+            wrapper.RemoveVertex(v);
+            Assert.Null(wrapper.GetObjectAt(new PointF(130, 50)));
+        }
+
+        [Fact]
         public void SelectInvertSelectsTheOthers()
         {
             GraphForm gf = Document(GraphTypes.Undirected, new[] { new PointF(100, 100), new PointF(200, 100) }, 0, 1);
