@@ -9,8 +9,8 @@ namespace Flexivert
     {
         /// <summary>
         /// The first launch becomes the main instance; a later one hands its command line to it
-        /// and ends. Mono's remoting channel is not securable, so registering throws there and the
-        /// process runs as the main instance.
+        /// and ends. Mono's remoting channel is not securable, so there both registrations fail and
+        /// the process runs as the main instance.
         /// </summary>
         [STAThread]
         static void Main()

@@ -202,6 +202,10 @@ namespace Flexivert.Tests
         [Fact]
         public void ACommandLineFromAnotherLaunchIsOpenedAndRemembered()
         {
+            // A launch that cannot own the channel (under Mono, none can) is told so, not thrown at.
+            FlexivertIpc.RegisterAsMain();
+            Assert.False(FlexivertIpc.RegisterAsMain());
+
             string file = Path.Combine(Path.GetTempPath(), "from-command-line.xml");
             new GraphLab.GraphLabGML { PluginManager = new TestPluginManager() }.Save(AlgorithmTests.Make(true, 2, 0, 1), file);
             new FlexivertObject().ProcessCommandLine("Flexivert.exe \"" + file + "\"");

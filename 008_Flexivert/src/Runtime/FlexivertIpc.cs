@@ -21,9 +21,11 @@ namespace Flexivert.Runtime
             props["portName"] = "localhost:3748";
             // Only processes of the user running this instance may connect.
             props["authorizedGroup"] = WindowsIdentity.GetCurrent().Name;
-            IpcChannel channel = new IpcChannel(props, null, null);
+            IpcChannel channel = null;
             try
             {
+                // Making the channel throws when another process owns the port.
+                channel = new IpcChannel(props, null, null);
                 // Register the channel with ChannelServices
                 // so that remoting knows about it.
                 ChannelServices.RegisterChannel(channel, true);
@@ -38,9 +40,10 @@ namespace Flexivert.Runtime
             }
             catch
             {
-                // Unregistering after a failed registration lets this process go on as a satellite
-                // without a stray channel.
-                ChannelServices.UnregisterChannel(channel);
+                // Unregistering a channel that was registered lets this process go on as a
+                // satellite without a stray channel.
+                if (Array.IndexOf(ChannelServices.RegisteredChannels, channel) >= 0)
+                    ChannelServices.UnregisterChannel(channel);
                 return false;
             }
             
@@ -74,7 +77,8 @@ namespace Flexivert.Runtime
             }
             catch
             {
-                ChannelServices.UnregisterChannel(channel);
+                if (Array.IndexOf(ChannelServices.RegisteredChannels, channel) >= 0)
+                    ChannelServices.UnregisterChannel(channel);
                 return null;
             }
         }
