@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 
 using Flexivert;
@@ -180,12 +181,12 @@ public Graph Load(string fileName)
 					vrt.Marked = Boolean.Parse(nn.FirstChild.Value);
 				} else if (key == "n_Label Location") {
 					string[] loc = nn.FirstChild.Value.Split(',');
-					vrt.LabelOffsetX = Single.Parse(loc[0].Trim());
-					vrt.LabelOffsetY = Single.Parse(loc[1].Trim());
+					vrt.LabelOffsetX = Single.Parse(loc[0].Trim(), CultureInfo.InvariantCulture);
+					vrt.LabelOffsetY = Single.Parse(loc[1].Trim(), CultureInfo.InvariantCulture);
 				} else if (key == "n_Location") {
 					string[] loc = nn.FirstChild.Value.Split(',');
-					vrt.X = Single.Parse(loc[0].Trim());
-					vrt.Y = Single.Parse(loc[1].Trim());
+					vrt.X = Single.Parse(loc[0].Trim(), CultureInfo.InvariantCulture);
+					vrt.Y = Single.Parse(loc[1].Trim(), CultureInfo.InvariantCulture);
 				} else if (key == "n_Label") {
 					// An empty label element has no child node, so the label keeps its default.
 					if (nn.FirstChild != null) vrt.Label = nn.FirstChild.Value;
@@ -200,7 +201,7 @@ public Graph Load(string fileName)
 					// The file holds a width,height pair for the full diameter. Only the width is
 					// read and halved, matching Save, which writes Size*2 twice; a size of 10 is
 					// written as "20, 20".
-					vrt.Size = Single.Parse(nn.FirstChild.Value.Split(',')[0]) / 2;
+					vrt.Size = Single.Parse(nn.FirstChild.Value.Split(',')[0], CultureInfo.InvariantCulture) / 2;
 				}
 			}
 			graph.AddVertex(vrt);
@@ -219,19 +220,19 @@ public Graph Load(string fileName)
 					edge.Marked = Boolean.Parse(nn.FirstChild.Value);
 				} else if (key == "e_Label Location") {
 					string[] loc = nn.FirstChild.Value.Split(',');
-					edge.LabelOffsetX = Single.Parse(loc[0].Trim());
-					edge.LabelOffsetY = Single.Parse(loc[1].Trim());
+					edge.LabelOffsetX = Single.Parse(loc[0].Trim(), CultureInfo.InvariantCulture);
+					edge.LabelOffsetY = Single.Parse(loc[1].Trim(), CultureInfo.InvariantCulture);
 				} else 	
 				if (key == "e_Label") {
 					if (nn.FirstChild != null) label = nn.FirstChild.Value;
 				} else if (key == "e_Weight") {
-					weight = Single.Parse(nn.FirstChild.Value);
+					weight = Single.Parse(nn.FirstChild.Value, CultureInfo.InvariantCulture);
 				} else if (key == "e_Show Weight") {
 					showWeight = Boolean.Parse(nn.FirstChild.Value);
 				} else if (key == "e_Curve Control Point") {
 					string[] loc = nn.FirstChild.Value.Split(',');
-					PointF pt = new PointF(Single.Parse(loc[0].Trim()),
-						Single.Parse(loc[1].Trim()));
+					PointF pt = new PointF(Single.Parse(loc[0].Trim(), CultureInfo.InvariantCulture),
+						Single.Parse(loc[1].Trim(), CultureInfo.InvariantCulture));
 					// The stored control point is taken relative to the midpoint of the two end
 					// vertices and turned back into a position before distances and angles are
 					// measured.
@@ -312,13 +313,13 @@ private string VertexString(int ix, Vertex vert)
 	s += GetDataString("n_Shape", "Oval");
 	s += "<data key=\"n_Mark\">" + vrt.Marked.ToString().ToLower() + "</data>";
 	s += "<data key=\"n_Border\">simple</data>";
-	s += "<data key=\"n_Label Location\">" + vrt.LabelOffsetX + ", " + vrt.LabelOffsetY + "</data>";
-	s += "<data key=\"n_Location\">" + vrt.X + ", " + vrt.Y + "</data>";
+	s += "<data key=\"n_Label Location\">" + vrt.LabelOffsetX.ToString(CultureInfo.InvariantCulture) + ", " + vrt.LabelOffsetY.ToString(CultureInfo.InvariantCulture) + "</data>";
+	s += "<data key=\"n_Location\">" + vrt.X.ToString(CultureInfo.InvariantCulture) + ", " + vrt.Y.ToString(CultureInfo.InvariantCulture) + "</data>";
 	s += "<data key=\"n_Selected\">" + vrt.Selected.ToString().ToLower() + "</data>";
 	// Labels are escaped because they are joined straight into the XML text.
 	s += "<data key=\"n_Label\">" + System.Security.SecurityElement.Escape(vrt.Label) + "</data>";
 	s += "<data key=\"n_Color\">" + col + "</data>";
-	s += "<data key=\"n_Size\">" + vrt.Size*2 + ", " + vrt.Size*2 + "</data>";
+	s += "<data key=\"n_Size\">" + (vrt.Size*2).ToString(CultureInfo.InvariantCulture) + ", " + (vrt.Size*2).ToString(CultureInfo.InvariantCulture) + "</data>";
 	
 	return s + "</node>\r\n";
 }
@@ -341,10 +342,10 @@ private string EdgeString(int ix, Edge edge, Dictionary<uint, int> indexMap)
 	s += GetDataString("e_Weight", "0");
 	s += GetDataString("e_Stroke", "solid");
 	s += GetDataString("e_Arrow", "Default");
-	s += GetDataString("e_Label Location", ed.LabelOffsetX.ToString() + ", " + 
-		ed.LabelOffsetY);
+	s += GetDataString("e_Label Location", ed.LabelOffsetX.ToString(CultureInfo.InvariantCulture) + ", " + 
+		ed.LabelOffsetY.ToString(CultureInfo.InvariantCulture));
 	s += GetDataString("e_Label", System.Security.SecurityElement.Escape(ed.Label));
-	s += GetDataString("e_Curve Control Point", pt.X.ToString() + ", " + pt.Y.ToString());
+	s += GetDataString("e_Curve Control Point", pt.X.ToString(CultureInfo.InvariantCulture) + ", " + pt.Y.ToString(CultureInfo.InvariantCulture));
 	s += GetDataString("e_Color", "0");
 	
 	return s + "</edge>\r\n";
