@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using Flexivert;
 using Flexivert.UI;
@@ -100,11 +101,11 @@ namespace VectorG
 				rect.Height = 290.0f * rect.Width / 210.0f;
 			}
 
-			// The viewBox receives the max coordinates as its width and height fields, not the
-			// extents.
+			// The viewBox takes the lowest coordinates and the extents, as numbers in the invariant
+			// culture like every number below.
 			str +=
 				"<svg width=\"210mm\" height=\"297mm\"" +
-				" viewBox=\"" + minPointX + " " + minPointY + " " + maxPointX + " " + maxPointY + "\"" +
+				" viewBox=\"" + String.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3}", minPointX, minPointY, maxPointX - minPointX, maxPointY - minPointY) + "\"" +
 				" version=\"1.1\" xmlns=\"http://www.w3.org/2000/svg\">\r\n";
 
 			// Edges come first so the circles drawn after them cover the edge ends.
@@ -168,7 +169,7 @@ namespace VectorG
 
             // The vertex Size becomes the circle radius, while the TeX export uses it as a
             // diameter.
-            return "\t<circle cx=\"" + x + "\" cy=\"" + y + "\" r=\"" + r + "\" fill=\"" + color + "\" stroke=\"black\" stroke-width=\"1\" />\r\n";
+            return String.Format(CultureInfo.InvariantCulture, "\t<circle cx=\"{0}\" cy=\"{1}\" r=\"{2}\" fill=\"{3}\" stroke=\"black\" stroke-width=\"1\" />\r\n", x, y, r, color);
         }
 
         private string EdgeXML(UIEdge e, RectangleF rect)
@@ -183,7 +184,7 @@ namespace VectorG
             PointF control = FVMath.CalcControlPoint(e, e.CurveAngle, e.CurveControlPoint);
             float w = ev.Width;
             return
-                "\t<path d=\"M" + x1 + "," + y1 + " Q" + control.X + "," + control.Y + " " + x2 + "," + y2 + "\" fill=\"none\" stroke=\"black\" stroke-width=\"" + w + "\" />";
+                String.Format(CultureInfo.InvariantCulture, "\t<path d=\"M{0},{1} Q{2},{3} {4},{5}\" fill=\"none\" stroke=\"black\" stroke-width=\"{6}\" />", x1, y1, control.X, control.Y, x2, y2, w);
         }
 
         #region IGraphStorageManager Members

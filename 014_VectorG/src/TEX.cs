@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using Flexivert;
 using Flexivert.UI;
@@ -135,7 +136,7 @@ namespace VectorG
 			file.WriteLine(@"%\pagestyle{empty}");
 			file.WriteLine(@"%");
 			// Sets the picture unit so that one screen pixel equals scale millimetres.
-			file.WriteLine(@"\unitlength " + scale + @"mm");
+			file.WriteLine(@"\unitlength " + scale.ToString(CultureInfo.InvariantCulture) + @"mm");
 			file.WriteLine(@"%");
 			file.WriteLine(@"\special{em:linewidth 0.4pt}");
 			file.WriteLine(@"%");
@@ -207,7 +208,7 @@ namespace VectorG
 				// document unchanged.
 				if (graph.EdgeLabels && ((GraphObject)edges[i]).Label != null)
 				{
-					file.WriteLine(@"\put(" + (cx + e.LabelOffsetX) + "," + (cy - e.LabelOffsetY) + @"){\makebox(0, 0)[cc]{" + ((GraphObject)edges[i]).Label + @"}}");
+					file.WriteLine(@"\put(" + (cx + e.LabelOffsetX).ToString(CultureInfo.InvariantCulture) + "," + (cy - e.LabelOffsetY).ToString(CultureInfo.InvariantCulture) + @"){\makebox(0, 0)[cc]{" + ((GraphObject)edges[i]).Label + @"}}");
 				}
 			}
 			// Vertices are written after edges so the filled circles are drawn over the edge ends.
@@ -218,7 +219,7 @@ namespace VectorG
 				int cx = (int)uiVertex.X + x;
 				int cy = (int)(pageHeight - uiVertex.Y) + y;
 				// The vertex Size is passed as the diameter of the filled circle.
-				file.WriteLine(@"\put(" + cx + "," + cy + @"){\circle*{" + uiVertex.Size + @"}}");
+				file.WriteLine(@"\put(" + cx + "," + cy + @"){\circle*{" + uiVertex.Size.ToString(CultureInfo.InvariantCulture) + @"}}");
 				if (graph.VertexLabels && ((GraphObject)uiVertex).Label != null)
 				{
 					file.WriteLine(@"\put(" + (cx + (int)uiVertex.LabelOffsetX) + "," + (cy - (int)uiVertex.LabelOffsetY) + @"){\makebox(0, 0)[cc]{" + ((GraphObject)uiVertex).Label + @"}}");

@@ -1,6 +1,9 @@
+using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
 using BasicGraph;
 using Flexivert.Plugins;
 using Flexivert.UI;
@@ -68,6 +71,23 @@ namespace Flexivert.Tests
             Assert.Equal("7", curved.Label);
         }
 
+        /// <summary>
+        /// Runs a job under a culture that writes a decimal comma.
+        /// </summary>
+        static void WithDecimalComma(Action job)
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                job();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         [Fact]
         public void ExcelRoundTripOfADirectedGraph()
         {
@@ -100,8 +120,11 @@ namespace Flexivert.Tests
                 string file = Path.GetTempFileName() + ".xml";
                 Graph g = Sample(directed);
                 GraphLabGML gml = Manager<GraphLabGML>();
-                Assert.True(gml.Save(g, file));
-                AssertSameShape(g, gml.Load(file));
+                WithDecimalComma(() =>
+                {
+                    Assert.True(gml.Save(g, file));
+                    AssertSameShape(g, gml.Load(file));
+                });
                 File.Delete(file);
             }
         }
@@ -110,11 +133,13 @@ namespace Flexivert.Tests
         public void SvgExportDrawsACirclePerVertexAndAPathPerEdge()
         {
             string file = Path.GetTempFileName() + ".svg";
-            Assert.True(Manager<SVG>().Save(Sample(true), file));
+            WithDecimalComma(() => Assert.True(Manager<SVG>().Save(Sample(true), file)));
             string svg = File.ReadAllText(file);
             Assert.Equal(3, Regex.Matches(svg, "<circle ").Count);
             Assert.Contains("fill=\"#ff0000\"", svg);
-            Assert.Equal(2, Regex.Matches(svg, "<path ").Count);
+            // From the lowest point less size and margin, (19, 39), to the highest plus them, (121, 75).
+            Assert.Contains("viewBox=\"19 39 102 36\"", svg);
+            Assert.Equal(2, Regex.Matches(svg, @"<path d=""M[\d.]+,[\d.]+ Q[\d.]+,[\d.]+ [\d.]+,[\d.]+"" fill=""none"" stroke=""black"" stroke-width=""1.5"" />").Count);
             File.Delete(file);
         }
 
@@ -124,8 +149,9 @@ namespace Flexivert.Tests
             foreach (bool directed in new[] { true, false })
             {
                 string file = Path.GetTempFileName() + ".tex";
-                Assert.True(Manager<TEX>().Save(Sample(directed), file));
+                WithDecimalComma(() => Assert.True(Manager<TEX>().Save(Sample(directed), file)));
                 string tex = File.ReadAllText(file);
+                Assert.Matches(@"\\unitlength \d+\.\d+mm", tex);
                 Assert.Equal(3, Regex.Matches(tex, @"\\put\(-?\d+,-?\d+\)\{\\circle\*").Count);
                 Assert.Equal(directed ? 6 : 2, Regex.Matches(tex, @"\\bezier").Count);
                 File.Delete(file);
