@@ -295,12 +295,13 @@ namespace Flexivert
             AttachPlugins(plugins, ss);
 
             ss.CurrentAction = "Loading plugins";
-            // Application.Exit does not stop this method, so startup carries on;
-            // LoadPluginSettings would then throw on index 0 of an empty list.
+            // Application.Exit does not stop this method, so it returns here; LoadPluginSettings
+            // would throw on index 0 of an empty list.
             if (Factories.Count == 0 || Plotters.Count == 0 || Languages.Count == 0)
             {
                 System.Windows.Forms.MessageBox.Show("Some necessary modules do not exist. Program cannot start.", "Flexivert", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 System.Windows.Forms.Application.Exit();
+                return;
             }
             // Load preferences for the loaded plugins
             LoadPluginSettings();

@@ -36,7 +36,9 @@ namespace Flexivert
             Application.EnableVisualStyles();
             Application.ThreadException += ShowException;
             Application.Run(new FlexivertMain());
-            ApplicationCore.SaveSettings();
+            // A start refused for missing plug-ins has no toolbars and no settings of its own to save.
+            if (ApplicationCore.ToolbarManager != null)
+                ApplicationCore.SaveSettings();
         }
 
         /// <summary>
