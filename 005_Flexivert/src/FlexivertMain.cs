@@ -95,7 +95,8 @@ namespace Flexivert
 			if (SFD.ShowDialog(this) == DialogResult.OK)
 			{
 				bool result = SaveFile(form, SFD.FileName);
-				if (result)
+				// Only a file the document now stands for, one in a format that reads back, is recent.
+				if (result && form.FileName == new FileInfo(SFD.FileName).FullName)
 				{
 					AddToRecent(SFD.FileName);
 				}

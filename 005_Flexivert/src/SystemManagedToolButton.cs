@@ -128,7 +128,7 @@ namespace Flexivert
 
 
         /// <summary>
-        /// Builds a new ToolStripItem on each call and subscribes this instance to
+        /// Builds a new ToolStripItem on each call and subscribes this instance, once, to
         /// ButtonStateChanged for state-driven buttons. An unknown name leaves ret unassigned here
         /// and fails at the DisplayStyle line.
         /// </summary>
@@ -165,18 +165,22 @@ namespace Flexivert
                     break;
                 case "save":
                     ret = new ToolStripButton(text, Images.SaveDocument, new EventHandler(ApplicationCore.FlexivertMain.saveToolStripMenuItem_Click));
+                    ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_save);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_save);
                     break;
                 case "compile":
                     ret = new ToolStripButton(text, Images.Play, new EventHandler(ApplicationCore.FlexivertMain.mnuCompile_Click));
+                    ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_compile);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_compile);
                     break;
                 case "ga_pause":
                     ret = new ToolStripButton(text, Images.Pause, new EventHandler(ApplicationCore.FlexivertMain.btnPause_Click));
+                    ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_pause);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_pause);
                     break;
                 case "ga_nopause":
                     ret = new ToolStripButton(text, Images.NoPausing, new EventHandler(ApplicationCore.FlexivertMain.btnNoPause_Click));
+                    ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_nopause);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_nopause);
                     break;
                 // Returns early because a separator has no image display style to set.

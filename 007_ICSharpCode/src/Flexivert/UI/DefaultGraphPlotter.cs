@@ -115,6 +115,7 @@ namespace Flexivert.UI
 					if (lbl != null)
 						g.DrawString(lbl, lblFont, Brushes.Navy, cp.X + ev.LabelOffsetX - g.MeasureString(lbl, lblFont).Width / 2.0f, cp.Y + ev.LabelOffsetY);
 				}
+				edge.Dispose();
 			}
 			#endregion
 
@@ -175,6 +176,7 @@ namespace Flexivert.UI
 						g.DrawString(lbl, lblFont, Brushes.Blue, s.X * opts.Zoom + opts.DX + s.LabelOffsetX - sz.Width / 2.0f, s.Y * opts.Zoom + opts.DY + s.LabelOffsetY - sz.Height / 2.0f);
 					}
 				}
+				face.Dispose();
 			}
 			#endregion
 			g.SmoothingMode = smode;
