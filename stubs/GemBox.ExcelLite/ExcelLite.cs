@@ -1,4 +1,4 @@
-// Stand-in for GemBox.ExcelLite, the spreadsheet library that 004 (XLS) names and no registry
+// Stand-in for GemBox.ExcelLite, the spreadsheet library that FVExcelFile (XLS) names and no registry
 // serves: only the members XLS calls. The reading and writing of .xls files is handed on to NPOI's
 // HSSF. A number written reads back as a number (a double), text as text, and a cell never written
 // reads null.

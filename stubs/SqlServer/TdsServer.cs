@@ -1,4 +1,4 @@
-// Stand-in for SQL Server, which 002 (Collaboration Graph) reads through System.Data.SqlClient and
+// Stand-in for SQL Server, which the Collaboration Graph (CollabGraph) reads through System.Data.SqlClient and
 // which cannot be had here. A small server on a loopback port that speaks the part of TDS 7 that
 // SqlClient uses: PRELOGIN (answered without encryption), LOGIN7, SQL batches and RPC calls (stored
 // procedures by name, and sp_executesql for parameterised text). The SQL runs in SQLite

@@ -22,7 +22,7 @@ namespace Flexivert.Tests
         }
 
         /// <summary>
-        /// Starts the SQL Server stand-in with 002's schema and sample data on a free loopback port.
+        /// Starts the SQL Server stand-in with CollabGraph's schema and sample data on a free loopback port.
         /// </summary>
         Process StartServer(out int port)
         {
@@ -33,7 +33,7 @@ namespace Flexivert.Tests
             string root = Path.GetDirectoryName(app.Build);
             ProcessStartInfo psi = new ProcessStartInfo("dotnet", string.Format("\"{0}\" {1} \"{2}\" \"{3}\"",
                 Path.Combine(app.Build, "SqlServer/SqlServer.dll"), port,
-                Path.Combine(root, "002_CollabGraph/CollabGraph.sql"), Path.Combine(root, "002_CollabGraph/sample-data.sql")));
+                Path.Combine(root, "CollabGraph/CollabGraph.sql"), Path.Combine(root, "CollabGraph/sample-data.sql")));
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;
             Process server = Process.Start(psi);
