@@ -28,21 +28,18 @@ namespace BasicGraph
         {
             get
             {
-                string result = "Basic Graph";
-                return result;
+                return "Basic Graph";
             }
         }
 
         public virtual int GetVertextCount()
         {
-            int result = vertices.Count;
-            return result;
+            return vertices.Count;
         }
 
         public virtual int GetEdgeCount()
         {
-            int result = edges.Count;
-            return result;
+            return edges.Count;
         }
 
         /// <summary>

@@ -54,14 +54,14 @@ namespace CollabGraph
 			float radius = Math.Min(rect.Width, rect.Height) / 2;
 			// With 4 authors theta is pi/2, giving points at 0, 90, 180 and 270 degrees. With none
 			// the loop never runs.
-			float theta = (float)(Math.PI*2) / (float)avls.Count;
+			float theta = (float)(Math.PI*2) / avls.Count;
 
 			for (int i=0; i < avls.Count; i++)
 			{
 				// The circle's centre is offset by radius plus 10. For a 400x300 rect at 0,0 the
 				// radius is 150 and the first vertex lands at (310, 160).
-				avls[i].X = 10 + rect.Left + (float)(radius + radius * FVMath.Cos(i*theta));
-				avls[i].Y = 10 + rect.Top + (float)(radius + radius * FVMath.Sin(i*theta));
+				avls[i].X = 10 + rect.Left + (radius + radius * FVMath.Cos(i*theta));
+				avls[i].Y = 10 + rect.Top + (radius + radius * FVMath.Sin(i*theta));
 
 				g.AddVertex(avls[i]);
 			}

@@ -602,7 +602,6 @@ namespace Flexivert
         /// </summary>
         static IToolButton CreateToolButton(string type, string name)
         {
-            IToolButton ret = null;
             foreach (List<IToolButton> lst in ToolbarActions.Values)
             {
                 foreach (IToolButton tb in lst)
@@ -613,7 +612,7 @@ namespace Flexivert
                     }
                 }
             }
-            return ret;
+            return null;
         }
 
         /// <summary>

@@ -471,7 +471,7 @@ namespace Flexivert
             {
                 UIEdge e = (UIEdge)obj;
                 // Edges are removed by their two endpoints, not by object identity.
-                graph.RemoveEdge(((UIEdge)obj).first, ((UIEdge)obj).second);
+                graph.RemoveEdge(e.first, e.second);
                 pf.Remove(Utils.FVMath.CalcMidPoint(e, e.CurveAngle, e.CurveControlPoint));
             }
         }
@@ -539,7 +539,7 @@ namespace Flexivert
             foreach (Edge e in edges)
             {
                 PointF mid = Utils.FVMath.CalcMidPoint(e, ((UIEdge)e).CurveAngle, ((UIEdge)e).CurveControlPoint);
-                pf.Add(mid, (UIEdge)e);
+                pf.Add(mid, e);
             }
         }
 

@@ -98,7 +98,7 @@ namespace GraphColoring {
 			// hues.
 			if (chromaticNumber <= hues.Length) {
 				for (int i = 0; i < colors.Length; i++) {
-					nodes[i].Color = hues[(int)colors[i]];
+					nodes[i].Color = hues[colors[i]];
 					gint.Redraw();
 					// Waits a second after each vertex so every coloring step is visible.
 					gint.Pause(1000, true);

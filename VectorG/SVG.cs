@@ -135,8 +135,7 @@ namespace VectorG
 
         public Graph Load(string fileName)
         {
-            Graph gt = null;
-            return gt;
+            return null;
         }
 
         #endregion
@@ -175,10 +174,10 @@ namespace VectorG
         private string EdgeXML(UIEdge e, RectangleF rect)
         {
             EdgeView ev = new EdgeView(e);
-            float x1 = ((UIVertex)e.first).X;
-            float y1 = ((UIVertex)e.first).Y;
-            float x2 = ((UIVertex)e.second).X;
-            float y2 = ((UIVertex)e.second).Y;
+            float x1 = e.first.X;
+            float y1 = e.first.Y;
+            float x2 = e.second.X;
+            float y2 = e.second.Y;
             // A quadratic path through the same control point as the TeX export, in unflipped
             // screen coordinates.
             PointF control = FVMath.CalcControlPoint(e, e.CurveAngle, e.CurveControlPoint);

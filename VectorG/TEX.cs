@@ -161,10 +161,10 @@ namespace VectorG
 			{
 				UIEdge e = (UIEdge)edges[i];
 				file.WriteLine("%Edge No. " + i);
-				int beginX = (int)System.Math.Floor(((UIVertex)edges[i].first).X) + x;
-				int beginY = (int)System.Math.Floor((pageHeight - ((UIVertex)edges[i].first).Y)) + y;
-				int endX = (int)System.Math.Floor(((UIVertex)edges[i].second).X) + x;
-				int endY = (int)System.Math.Floor((pageHeight - ((UIVertex)edges[i].second).Y)) + y;
+				int beginX = (int)System.Math.Floor(e.first.X) + x;
+				int beginY = (int)System.Math.Floor((pageHeight - e.first.Y)) + y;
+				int endX = (int)System.Math.Floor(e.second.X) + x;
+				int endY = (int)System.Math.Floor((pageHeight - e.second.Y)) + y;
 
 				// The control point is in screen coordinates, so it gets the same shift and flip
 				// as the endpoints.
@@ -206,9 +206,9 @@ namespace VectorG
 				}
 				// Labels are written as raw TeX, so TeX special characters in a label reach the
 				// document unchanged.
-				if (graph.EdgeLabels && ((GraphObject)edges[i]).Label != null)
+				if (graph.EdgeLabels && e.Label != null)
 				{
-					file.WriteLine(@"\put(" + (cx + e.LabelOffsetX).ToString(CultureInfo.InvariantCulture) + "," + (cy - e.LabelOffsetY).ToString(CultureInfo.InvariantCulture) + @"){\makebox(0, 0)[cc]{" + ((GraphObject)edges[i]).Label + @"}}");
+					file.WriteLine(@"\put(" + (cx + e.LabelOffsetX).ToString(CultureInfo.InvariantCulture) + "," + (cy - e.LabelOffsetY).ToString(CultureInfo.InvariantCulture) + @"){\makebox(0, 0)[cc]{" + e.Label + @"}}");
 				}
 			}
 			// Vertices are written after edges so the filled circles are drawn over the edge ends.
@@ -220,9 +220,9 @@ namespace VectorG
 				int cy = (int)(pageHeight - uiVertex.Y) + y;
 				// The vertex Size is passed as the diameter of the filled circle.
 				file.WriteLine(@"\put(" + cx + "," + cy + @"){\circle*{" + uiVertex.Size.ToString(CultureInfo.InvariantCulture) + @"}}");
-				if (graph.VertexLabels && ((GraphObject)uiVertex).Label != null)
+				if (graph.VertexLabels && uiVertex.Label != null)
 				{
-					file.WriteLine(@"\put(" + (cx + (int)uiVertex.LabelOffsetX) + "," + (cy - (int)uiVertex.LabelOffsetY) + @"){\makebox(0, 0)[cc]{" + ((GraphObject)uiVertex).Label + @"}}");
+					file.WriteLine(@"\put(" + (cx + (int)uiVertex.LabelOffsetX) + "," + (cy - (int)uiVertex.LabelOffsetY) + @"){\makebox(0, 0)[cc]{" + uiVertex.Label + @"}}");
 				}
 			}
 

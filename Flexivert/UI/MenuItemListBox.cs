@@ -113,7 +113,7 @@ namespace Flexivert.UI
         {
             if (SelectedItem != null && autoDrag)
             {
-                DoDragDrop((object)SelectedItem, DragDropEffects.Copy);
+                DoDragDrop(SelectedItem, DragDropEffects.Copy);
             }
         }
     }

@@ -64,14 +64,14 @@ namespace Flexivert.Runtime
 
                 // GetObject builds a proxy without contacting the server, so a missing main
                 // instance shows up on the first remote call.
-                Object objService =
+                FlexivertObject objService =
                       (FlexivertObject)Activator.GetObject(typeof(FlexivertObject),
                         "ipc://localhost:3748/Flexivert_3748");
 
                 // Calling Equals goes through the proxy, which makes the first remote call here,
                 // so an unreachable main instance is caught below.
                 if (!objService.Equals(null))
-                    return (FlexivertObject)objService;
+                    return objService;
                 else
                     return null;
             }
