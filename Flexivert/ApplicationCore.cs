@@ -52,12 +52,12 @@ namespace Flexivert
         {
             get
             {
-                return deff;
+                return defaultGraphFactory;
             }
             set
             {
-                deff = value;
-                Settings.DefaultGraphFactory = deff.GetType().FullName;
+                defaultGraphFactory = value;
+                Settings.DefaultGraphFactory = defaultGraphFactory.GetType().FullName;
             }
         }
 
@@ -65,11 +65,11 @@ namespace Flexivert
         {
             get
             {
-                return defsl;
+                return defaultLanguage;
             }
             set
             {
-                defsl = value;
+                defaultLanguage = value;
                 Settings.DefaultScriptLanguage = value.GetType().FullName;
             }
         }
@@ -91,11 +91,11 @@ namespace Flexivert
         {
             get
             {
-                return defpp;
+                return defaultPrintPlotter;
             }
             internal set
             {
-                defpp = value;
+                defaultPrintPlotter = value;
                 Settings.DefaultPrintGraphPlotter = value.GetType().FullName;
             }
         }
@@ -113,7 +113,7 @@ namespace Flexivert
         {
             // Requires the default factory type to have a public parameterless constructor; each
             // call returns a new instance.
-            System.Reflection.ConstructorInfo ci = deff.GetType().GetConstructor(Type.EmptyTypes);
+            System.Reflection.ConstructorInfo ci = defaultGraphFactory.GetType().GetConstructor(Type.EmptyTypes);
             return (IGraphFactory)ci.Invoke(new object[0]);
         }
 
@@ -121,12 +121,12 @@ namespace Flexivert
         /// First tries the named assembly, then falls back to public non-plugin types found while
         /// loading plugins. A name absent from both throws KeyNotFoundException.
         /// </summary>
-        public Type GetType(string typeName, string an)
+        public Type GetType(string typeName, string assemblyName)
         {
             Type t = null;
             try
             {
-                Assembly a = Assembly.Load(an);
+                Assembly a = Assembly.Load(assemblyName);
                 t = a.GetType(typeName);
             }
             catch { }
@@ -209,7 +209,7 @@ namespace Flexivert
 
         internal static void InitSyntax(CodeEditorControl editor)
         {
-            editor.Document.Parser.Init(AIMS.Libraries.CodeEditor.Syntax.Language.FromSyntaxFile(defsl.GetSyntaxStream()));
+            editor.Document.Parser.Init(AIMS.Libraries.CodeEditor.Syntax.Language.FromSyntaxFile(defaultLanguage.GetSyntaxStream()));
         }
 
         /// <summary>
@@ -422,26 +422,26 @@ namespace Flexivert
                             object[] args = new object[] { };
                             if (t.GetInterface("Flexivert.Plugins.IFlexivertPlugin") != null)
                             {
-                                ConstructorInfo i = t.GetConstructor(Type.EmptyTypes);
+                                ConstructorInfo constructor = t.GetConstructor(Type.EmptyTypes);
                                 if (t.GetInterface("Flexivert.Plugins.IGraphAlgorithm") != null)
                                 {
-                                    Algorithms.Add((IGraphAlgorithm)i.Invoke(args));
+                                    Algorithms.Add((IGraphAlgorithm)constructor.Invoke(args));
                                 }
                                 if (t.GetInterface("Flexivert.Plugins.IGraphGenerator") != null)
                                 {
-                                    Generators.Add((IGraphGenerator)i.Invoke(args));
+                                    Generators.Add((IGraphGenerator)constructor.Invoke(args));
                                 }
                                 if (t.GetInterface("Flexivert.Plugins.IGraphFactory") != null)
                                 {
-                                    Factories.Add((IGraphFactory)i.Invoke(args));
+                                    Factories.Add((IGraphFactory)constructor.Invoke(args));
                                 }
                                 if (t.GetInterface("Flexivert.Plugins.IGraphPlotter") != null)
                                 {
-                                    Plotters.Add((IGraphPlotter)i.Invoke(args));
+                                    Plotters.Add((IGraphPlotter)constructor.Invoke(args));
                                 }
                                 if (t.GetInterface("Flexivert.Plugins.IGraphStorageManager") != null)
                                 {
-                                    IGraphStorageManager sm = (IGraphStorageManager)i.Invoke(args);
+                                    IGraphStorageManager sm = (IGraphStorageManager)constructor.Invoke(args);
                                     sm.PluginManager = Default;
                                     // Keys are lower-cased extensions; a later plugin with the
                                     // same extension replaces an earlier one.
@@ -450,10 +450,10 @@ namespace Flexivert
                                 }
                                 if (t.GetInterface("Flexivert.UI.IToolbarAction") != null)
                                 {
-                                    IToolbarAction itmr = (IToolbarAction)i.Invoke(args);
-                                    PluginManagedToolButton pmtb = new PluginManagedToolButton(itmr);
-                                    // This null check comes after the wrapper is built from itmr.
-                                    if (itmr != null)
+                                    IToolbarAction action = (IToolbarAction)constructor.Invoke(args);
+                                    PluginManagedToolButton pmtb = new PluginManagedToolButton(action);
+                                    // This null check comes after the wrapper is built from action.
+                                    if (action != null)
                                     {
                                         // The category must be one of the five lists created in
                                         // the constructor, or this throws.
@@ -462,7 +462,7 @@ namespace Flexivert
                                 }
                                 if (t.GetInterface("Flexivert.Plugins.IScriptLanguage") != null)
                                 {
-                                    Languages.Add((IScriptLanguage)i.Invoke(args));
+                                    Languages.Add((IScriptLanguage)constructor.Invoke(args));
                                 }
                             }
                             else
@@ -625,15 +625,15 @@ namespace Flexivert
             String sl = Settings.DefaultScriptLanguage;
             String dp = Settings.DefaultDisplayGraphPlotter;
             String pp = Settings.DefaultPrintGraphPlotter;
-            deff = Factories[0];
+            defaultGraphFactory = Factories[0];
             defaultDisplayPlotter = Plotters[0];
-            defpp = Plotters[0];
-            defsl = Languages[0];
+            defaultPrintPlotter = Plotters[0];
+            defaultLanguage = Languages[0];
             foreach (IGraphFactory gfa in Factories)
             {
                 if (gfa.GetType().FullName == gf)
                 {
-                    deff = gfa;
+                    defaultGraphFactory = gfa;
                     break;
                 }
             }
@@ -641,7 +641,7 @@ namespace Flexivert
             {
                 if (s.GetType().FullName == sl)
                 {
-                    defsl = s;
+                    defaultLanguage = s;
                     break;
                 }
             }
@@ -655,14 +655,14 @@ namespace Flexivert
                 }
                 if (Plotters[i].GetType().FullName == pp)
                 {
-                    defpp = Plotters[i];
+                    defaultPrintPlotter = Plotters[i];
                 }
             }
         }
 
-        internal static IGraphPlotter defaultDisplayPlotter = null, defpp = null;
-        static IScriptLanguage defsl = null;
-        static IGraphFactory deff = null;
+        internal static IGraphPlotter defaultDisplayPlotter = null, defaultPrintPlotter = null;
+        static IScriptLanguage defaultLanguage = null;
+        static IGraphFactory defaultGraphFactory = null;
         static SplashScreen ss = null;
 
         ApplicationCore() {

@@ -1021,7 +1021,7 @@ namespace Flexivert
 				PlottingOptions opts = new PlottingOptions();
 				opts.DX = opts.DY = 0;
 				opts.ControlPoints = false;
-				ApplicationCore.defpp.Plot(GetActiveGraphForm().Graph, e.Graphics, opts);
+				ApplicationCore.defaultPrintPlotter.Plot(GetActiveGraphForm().Graph, e.Graphics, opts);
 				e.HasMorePages = false;
 			}
         }
@@ -1373,7 +1373,7 @@ namespace Flexivert
 		private ToolStripMenuItem fileMenu;
 		private ToolStripMenuItem newToolStripMenuItem;
 		private ToolStripMenuItem directedGraphToolStripMenuItem;
-		private ToolStripMenuItem underectedGraphToolStripMenuItem;
+		private ToolStripMenuItem undirectedGraphToolStripMenuItem;
 		private ToolStripMenuItem openToolStripMenuItem;
 		private ToolStripSeparator toolStripSeparator3;
 		private ToolStripMenuItem saveToolStripMenuItem;
@@ -1456,7 +1456,7 @@ namespace Flexivert
 			this.fileMenu = new ToolStripMenuItem();
 			this.newToolStripMenuItem = new ToolStripMenuItem();
 			this.directedGraphToolStripMenuItem = new ToolStripMenuItem();
-			this.underectedGraphToolStripMenuItem = new ToolStripMenuItem();
+			this.undirectedGraphToolStripMenuItem = new ToolStripMenuItem();
 			this.openToolStripMenuItem = new ToolStripMenuItem();
 			this.toolStripSeparator3 = new ToolStripSeparator();
 			this.saveToolStripMenuItem = new ToolStripMenuItem();
@@ -1601,7 +1601,7 @@ namespace Flexivert
 			// 
 			this.newToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
 				this.directedGraphToolStripMenuItem,
-				this.underectedGraphToolStripMenuItem});
+				this.undirectedGraphToolStripMenuItem});
 			resources.ApplyResources(this.newToolStripMenuItem, "newToolStripMenuItem");
 			this.newToolStripMenuItem.Name = "newToolStripMenuItem";
 			// 
@@ -1611,11 +1611,11 @@ namespace Flexivert
 			this.directedGraphToolStripMenuItem.Name = "directedGraphToolStripMenuItem";
 			this.directedGraphToolStripMenuItem.Click += new EventHandler(this.directedGraphToolStripMenuItem_Click);
 			// 
-			// underectedGraphToolStripMenuItem
+			// undirectedGraphToolStripMenuItem
 			// 
-			resources.ApplyResources(this.underectedGraphToolStripMenuItem, "underectedGraphToolStripMenuItem");
-			this.underectedGraphToolStripMenuItem.Name = "underectedGraphToolStripMenuItem";
-			this.underectedGraphToolStripMenuItem.Click += new EventHandler(this.undirectedGraphToolStripMenuItem_Click);
+			resources.ApplyResources(this.undirectedGraphToolStripMenuItem, "undirectedGraphToolStripMenuItem");
+			this.undirectedGraphToolStripMenuItem.Name = "undirectedGraphToolStripMenuItem";
+			this.undirectedGraphToolStripMenuItem.Click += new EventHandler(this.undirectedGraphToolStripMenuItem_Click);
 			// 
 			// openToolStripMenuItem
 			// 

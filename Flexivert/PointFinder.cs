@@ -23,7 +23,7 @@ namespace Flexivert
         public float maxx;
         public float maxy;
 
-        private Dictionary<int, PointRegion> lst = new Dictionary<int, PointRegion>();
+        private Dictionary<int, PointRegion> cells = new Dictionary<int, PointRegion>();
 
         private int _rw;
         private int _rh;
@@ -47,12 +47,12 @@ namespace Flexivert
             // A missing key throws here, and the catch creates and stores the cell.
             try
             {
-                pr = lst[key];
+                pr = cells[key];
             }
             catch
             {
                 pr = new PointRegion(r, c);
-                lst[key] = pr;
+                cells[key] = pr;
             }
 
             minx = Math.Min(p.X, minx);
@@ -71,7 +71,7 @@ namespace Flexivert
             int key = (r << 10) + c;
             try
             {
-                PointRegion pr = lst[key];
+                PointRegion pr = cells[key];
                 pr.Remove(p);
             }
             catch { }
@@ -90,7 +90,7 @@ namespace Flexivert
 
             try
             {
-                PointRegion pr = lst[key];
+                PointRegion pr = cells[key];
                 return pr.Get(p, tol);
             }
             catch
@@ -101,7 +101,7 @@ namespace Flexivert
 
         public void Clear()
         {
-            lst.Clear();
+            cells.Clear();
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Flexivert
             }
             for (int i = 0; i < ApplicationCore.Plotters.Count; i++)
             {
-                if (ApplicationCore.defpp == ApplicationCore.Plotters[i])
+                if (ApplicationCore.defaultPrintPlotter == ApplicationCore.Plotters[i])
                 {
                     cbPlotterP.SelectedIndex = i;
                     break;
@@ -94,7 +94,7 @@ namespace Flexivert
             ApplicationCore.DefaultGraphFactory = ApplicationCore.Factories[cbFactory.SelectedIndex];
 
             ApplicationCore.defaultDisplayPlotter = ApplicationCore.Plotters[cbPlotterD.SelectedIndex];
-            ApplicationCore.defpp = ApplicationCore.Plotters[cbPlotterP.SelectedIndex];
+            ApplicationCore.defaultPrintPlotter = ApplicationCore.Plotters[cbPlotterP.SelectedIndex];
             ApplicationCore.DefaultLanguage = ApplicationCore.Languages[cbLanguage.SelectedIndex];
             // Index 1 is "Undirected Graph", following the designer's item order.
             ApplicationCore.Settings.UndirectedDefault = cbDefGT.SelectedIndex == 1;
@@ -402,9 +402,9 @@ namespace Flexivert
 
         public ToolStripItem Create()
         {
-            ToolStripButton mi_edit = new ToolStripButton(DisplayName, Image, action_Perform);
-            mi_edit.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-            return mi_edit;
+            ToolStripButton button = new ToolStripButton(DisplayName, Image, action_Perform);
+            button.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
+            return button;
         }
 
         public override string ToString()

@@ -17,12 +17,12 @@ namespace Flexivert
         /// The item built by the last Create call; the state handlers write to it, so they must not
         /// run before Create.
         /// </summary>
-        ToolStripItem ret;
+        ToolStripItem item;
         string name;
         /// <summary>
         /// Holds the last PauseActive value and selects the Resume image over the Pause image.
         /// </summary>
-        bool flag = false;
+        bool pauseActive = false;
 
         public SystemManagedToolButton(string n)
         {
@@ -75,8 +75,8 @@ namespace Flexivert
                     case "open": return Images.OpenDocument;
                     case "save": return Images.SaveDocument;
                     case "compile": return Images.Play;
-                    // Depends on flag, so this image changes after each pause-state notification.
-                    case "ga_pause": return flag ? Images.Resume : Images.Pause;
+                    // Depends on pauseActive, so this image changes after each pause-state notification.
+                    case "ga_pause": return pauseActive ? Images.Resume : Images.Pause;
                     case "ga_nopause": return Images.NoPausing;
                     case "-": return Images.Separator;
                 }
@@ -95,22 +95,22 @@ namespace Flexivert
         #region Event Handlers
         public void fvm_ButtonStateChanged_save(ApplicationButtonState state)
         {
-            ret.Enabled = state.SaveEnabled;
+            item.Enabled = state.SaveEnabled;
         }
 
         public void fvm_ButtonStateChanged_compile(ApplicationButtonState state)
         {
-            ret.Enabled = state.CompileEnabled;
+            item.Enabled = state.CompileEnabled;
         }
 
         /// <summary>
-        /// Sets flag before reading Image so that the swapped icon matches the new state.
+        /// Sets pauseActive before reading Image so that the swapped icon matches the new state.
         /// </summary>
         public void fvm_ButtonStateChanged_pause(ApplicationButtonState state)
         {
-            flag = state.PauseActive;
-            ret.Enabled = state.PauseEnabled;
-            ret.Image = this.Image;
+            pauseActive = state.PauseActive;
+            item.Enabled = state.PauseEnabled;
+            item.Image = this.Image;
         }
 
         /// <summary>
@@ -118,8 +118,8 @@ namespace Flexivert
         /// </summary>
         public void fvm_ButtonStateChanged_nopause(ApplicationButtonState state)
         {
-            ret.Enabled = state.NoPauseEnabled;
-            ((ToolStripButton)ret).Checked = state.NoPauseChecked;
+            item.Enabled = state.NoPauseEnabled;
+            ((ToolStripButton)item).Checked = state.NoPauseChecked;
         }
 
         #endregion
@@ -129,7 +129,7 @@ namespace Flexivert
 
         /// <summary>
         /// Builds a new ToolStripItem on each call and subscribes this instance, once, to
-        /// ButtonStateChanged for state-driven buttons. An unknown name leaves ret unassigned here
+        /// ButtonStateChanged for state-driven buttons. An unknown name leaves item unassigned here
         /// and fails at the DisplayStyle line.
         /// </summary>
         public ToolStripItem Create()
@@ -139,8 +139,8 @@ namespace Flexivert
             switch (name)
             {
                 case "new":
-                    ret = new ToolStripSplitButton(text, Images.NewDocument);
-                    ((ToolStripSplitButton)ret).DropDownItems.AddRange(new ToolStripItem[]{
+                    item = new ToolStripSplitButton(text, Images.NewDocument);
+                    ((ToolStripSplitButton)item).DropDownItems.AddRange(new ToolStripItem[]{
                         new ToolStripMenuItem("UndirectedGraph", Images.NewUndirectedGraph, ApplicationCore.FlexivertMain.undirectedGraphToolStripMenuItem_Click),
                         new ToolStripMenuItem("DirectedGraph", Images.NewDirectedGraph, ApplicationCore.FlexivertMain.directedGraphToolStripMenuItem_Click)
                     });
@@ -148,49 +148,49 @@ namespace Flexivert
                     // AddRange order above.
                     if (ApplicationCore.Settings.UndirectedDefault)
                     {
-                        ((ToolStripSplitButton)ret).DefaultItem = ((ToolStripSplitButton)ret).DropDownItems[0];
+                        ((ToolStripSplitButton)item).DefaultItem = ((ToolStripSplitButton)item).DropDownItems[0];
                     }
                     else
                     {
-                        ((ToolStripSplitButton)ret).DefaultItem = ((ToolStripSplitButton)ret).DropDownItems[1];
+                        ((ToolStripSplitButton)item).DefaultItem = ((ToolStripSplitButton)item).DropDownItems[1];
                     }
                     // Mono's split button raises ButtonClick without clicking its DefaultItem, as .NET's does.
                     if (System.Type.GetType("Mono.Runtime") != null)
                     {
-                        ((ToolStripSplitButton)ret).ButtonClick += delegate { ApplicationCore.FlexivertMain.CreateGraph(ApplicationCore.Settings.UndirectedDefault ? GraphTypes.Undirected : GraphTypes.Directed); };
+                        ((ToolStripSplitButton)item).ButtonClick += delegate { ApplicationCore.FlexivertMain.CreateGraph(ApplicationCore.Settings.UndirectedDefault ? GraphTypes.Undirected : GraphTypes.Directed); };
                     }
                     break;
                 case "open":
-                    ret = new ToolStripButton(text, Images.OpenDocument, new EventHandler(ApplicationCore.FlexivertMain.OpenFile));
+                    item = new ToolStripButton(text, Images.OpenDocument, new EventHandler(ApplicationCore.FlexivertMain.OpenFile));
                     break;
                 case "save":
-                    ret = new ToolStripButton(text, Images.SaveDocument, new EventHandler(ApplicationCore.FlexivertMain.saveToolStripMenuItem_Click));
+                    item = new ToolStripButton(text, Images.SaveDocument, new EventHandler(ApplicationCore.FlexivertMain.saveToolStripMenuItem_Click));
                     ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_save);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_save);
                     break;
                 case "compile":
-                    ret = new ToolStripButton(text, Images.Play, new EventHandler(ApplicationCore.FlexivertMain.mnuCompile_Click));
+                    item = new ToolStripButton(text, Images.Play, new EventHandler(ApplicationCore.FlexivertMain.mnuCompile_Click));
                     ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_compile);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_compile);
                     break;
                 case "ga_pause":
-                    ret = new ToolStripButton(text, Images.Pause, new EventHandler(ApplicationCore.FlexivertMain.btnPause_Click));
+                    item = new ToolStripButton(text, Images.Pause, new EventHandler(ApplicationCore.FlexivertMain.btnPause_Click));
                     ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_pause);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_pause);
                     break;
                 case "ga_nopause":
-                    ret = new ToolStripButton(text, Images.NoPausing, new EventHandler(ApplicationCore.FlexivertMain.btnNoPause_Click));
+                    item = new ToolStripButton(text, Images.NoPausing, new EventHandler(ApplicationCore.FlexivertMain.btnNoPause_Click));
                     ApplicationCore.FlexivertMain.ButtonStateChanged -= new ApplicationButtonStateHandler(fvm_ButtonStateChanged_nopause);
                     ApplicationCore.FlexivertMain.ButtonStateChanged += new ApplicationButtonStateHandler(fvm_ButtonStateChanged_nopause);
                     break;
                 // Returns early because a separator has no image display style to set.
                 case "-":
-                    ret = new ToolStripSeparator();
-                    return ret;
+                    item = new ToolStripSeparator();
+                    return item;
             }
 
-            ret.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            return ret;
+            item.DisplayStyle = ToolStripItemDisplayStyle.Image;
+            return item;
         }
 
         /// <summary>
