@@ -50,7 +50,7 @@ namespace Flexivert.UI
 			// The whole clip area is painted white first so earlier drawing does not show through.
 			g.FillRectangle(Brushes.White, g.ClipBounds.Left, g.ClipBounds.Top, g.ClipBounds.Width, g.ClipBounds.Height);
 			List<Edge> edges = graph.GetAllEdges();
-			Pen edge;
+			Pen pen;
 
 			string lbl;
 			VertexView s = new VertexView(null), e = new VertexView(null);
@@ -64,33 +64,33 @@ namespace Flexivert.UI
 			#region Edges
 			for (int i = 0; i < edges.Count; i++)
 			{
-				Edge EDGE = edges[i];
-				ev.ViewEdge = EDGE;
-				if(EDGE is ISelectable)
+				Edge edge = edges[i];
+				ev.ViewEdge = edge;
+				if(edge is ISelectable)
 				{
-					ISelectable ed = (ISelectable)EDGE;
+					ISelectable ed = (ISelectable)edge;
 					// A selected edge is drawn at twice its width, so an edge of width 1.5 becomes
 					// 3.
-					edge = new Pen(ev.Color, (ed.Selected?ev.Width * 2:ev.Width));
+					pen = new Pen(ev.Color, (ed.Selected?ev.Width * 2:ev.Width));
 				}
 				else
 				{
-					edge = new Pen(ev.Color, ev.Width);
+					pen = new Pen(ev.Color, ev.Width);
 				}
 
-				s.ViewVertex = EDGE.first;
-				e.ViewVertex = EDGE.second;
+				s.ViewVertex = edge.first;
+				e.ViewVertex = edge.second;
 				float ax = s.X * opts.Zoom + opts.DX, ay = s.Y * opts.Zoom + opts.DY;
 				float bx = e.X * opts.Zoom + opts.DX, by = e.Y * opts.Zoom + opts.DY;
 				
-				PointF cp = FVMath.CalcControlPoint(EDGE, ev.CurveAngle, ev.CurveControlPoint);
+				PointF cp = FVMath.CalcControlPoint(edge, ev.CurveAngle, ev.CurveControlPoint);
 				cp.X *= opts.Zoom;
 				cp.Y *= opts.Zoom;
 				cp.X += opts.DX; cp.Y += opts.DY;
 
 				// The curve runs from the second vertex to the first with both of its last points
 				// at the first vertex, so it bends only toward the control point.
-				g.DrawBezier(edge, new PointF(bx, by),  new PointF(cp.X, cp.Y), new PointF(ax, ay), new PointF(ax, ay));
+				g.DrawBezier(pen, new PointF(bx, by),  new PointF(cp.X, cp.Y), new PointF(ax, ay), new PointF(ax, ay));
 				// This is the curve's point at t = 0.66: (1-t)^3 = 0.039304 weights the start,
 				// 3t(1-t)^2 = 0.444312 the control point, and the two end terms 3t^2(1-t) + t^3 =
 				// 0.268192 + 0.287496 both fall on the first vertex. Arrowheads, control dots and
@@ -103,8 +103,8 @@ namespace Flexivert.UI
 					// Two 10-pixel strokes spread 0.3 either side of the first-to-second direction
 					// form the arrowhead, so its size does not follow zoom.
 					float angle = FVMath.Angle(ax, ay, bx, by);
-					g.DrawLine(edge, cp.X, cp.Y, cp.X - 10 * FVMath.Cos(angle + 0.3F), cp.Y - 10 * FVMath.Sin(angle + 0.3F));
-					g.DrawLine(edge, cp.X, cp.Y, cp.X - 10 * FVMath.Cos(angle - 0.3F), cp.Y - 10 * FVMath.Sin(angle - 0.3F));
+					g.DrawLine(pen, cp.X, cp.Y, cp.X - 10 * FVMath.Cos(angle + 0.3F), cp.Y - 10 * FVMath.Sin(angle + 0.3F));
+					g.DrawLine(pen, cp.X, cp.Y, cp.X - 10 * FVMath.Cos(angle - 0.3F), cp.Y - 10 * FVMath.Sin(angle - 0.3F));
 				}
 
 				if(opts.ControlPoints)
@@ -115,15 +115,15 @@ namespace Flexivert.UI
 					if (lbl != null)
 						g.DrawString(lbl, lblFont, Brushes.Navy, cp.X + ev.LabelOffsetX - g.MeasureString(lbl, lblFont).Width / 2.0f, cp.Y + ev.LabelOffsetY);
 				}
-				edge.Dispose();
+				pen.Dispose();
 			}
 			#endregion
 
 			#region Vertices
 			for(int i = 0; i < graph.VertexCount; i++)
 			{
-				Vertex VTX = graph[i];
-				s.ViewVertex = VTX;
+				Vertex vertex = graph[i];
+				s.ViewVertex = vertex;
 				GraphicsPath face = new GraphicsPath();
 				// The centre is scaled by zoom but the Size radius is not, so vertices keep their
 				// pixel size at any zoom.
