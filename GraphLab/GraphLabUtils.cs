@@ -9,7 +9,7 @@ namespace GraphLab
 		{
 			Color	c = Color.Black;
 
-			if ((i < 20) && (i >= 0))
+			if ((i < color.Length) && (i >= 0))
 				c = color[i];
 			else
 				c = Color.FromArgb(i);
