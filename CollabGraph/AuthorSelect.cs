@@ -61,7 +61,7 @@ namespace CollabGraph
 			Close();
 		}
 
-		private void button3_Click(object sender, EventArgs e)
+		private void btnAll_Click(object sender, EventArgs e)
 		{
 			for (int i=0; i < lstAuthors.Items.Count; i++)
 				lstAuthors.SetItemChecked(i, true);

@@ -63,7 +63,7 @@ namespace CollabGraph
             this.btnAll.TabIndex = 3;
             this.btnAll.Text = "All";
             this.btnAll.UseVisualStyleBackColor = true;
-            this.btnAll.Click += new System.EventHandler(this.button3_Click);
+            this.btnAll.Click += new System.EventHandler(this.btnAll_Click);
             // 
             // btnNone
             // 

@@ -21,23 +21,23 @@ namespace CollabGraph
 		
 		[Editor(typeof(FileNameEditor), typeof(System.Drawing.Design.UITypeEditor))]
 		[Description("The connection string for the database containing publication and author information.")]
-		public string ConnectionString { get { return dbfile; } set { dbfile = value; } }
+		public string ConnectionString { get { return connectionString; } set { connectionString = value; } }
 		
 		[Browsable(false)]
 		public GraphTypes Target { get { return GraphTypes.All; } }
 		
-		private string dbfile = "";
+		private string connectionString = "";
 
 		public bool InsertInto(Graph g, System.Drawing.RectangleF rect)
 		{
 			// With no database chosen nothing is added and false is returned.
-			if (dbfile == "")
+			if (connectionString == "")
 			{
 				return false;
 			}
 
 			// Get a connection to the database.
-			SqlConnection conn = new SqlConnection(dbfile);
+			SqlConnection conn = new SqlConnection(connectionString);
 			// This one connection serves the dialog's Related queries and every query below; each
 			// reader must be closed before the next command runs on it.
 			conn.Open();

@@ -38,7 +38,7 @@ namespace FVBasicAlg
 
         #region IGraphAlgorithm Members
 
-        public IGraphReport Apply(Graph graph, IGraphContext gint)
+        public IGraphReport Apply(Graph graph, IGraphContext context)
         {
             int i;
             // Clears old marks first so only the cliques from this run stay highlighted.
@@ -57,9 +57,9 @@ namespace FVBasicAlg
             {
                 // Tries sizes from VertexCount down to 1 and stops at the first size with any
                 // clique, so all maximum cliques are found.
-                for (int i1 = graph.VertexCount; i1 > 0; i1--)
+                for (int size = graph.VertexCount; size > 0; size--)
                 {
-                    resl = GetCliques(graph, i1);
+                    resl = GetCliques(graph, size);
                     if(resl.Count > 0)
                         break;
                 }
@@ -101,7 +101,7 @@ namespace FVBasicAlg
                 arr[i] = i;
             }
             // When cs equals n there is only one subset, so the loop ends after checking it.
-            bool cok = (cs == g.VertexCount);
+            bool lastSubset = (cs == g.VertexCount);
 
             while (true)
             {
@@ -115,7 +115,7 @@ namespace FVBasicAlg
                 {
                     res.Add(cv);
                 }
-                if (cok)
+                if (lastSubset)
                     break;
 
                 /*
@@ -145,13 +145,13 @@ namespace FVBasicAlg
                     if (arr[l] == (arr[l + 1] - 1))
                         v++;
                 }
-                // The last subset is the consecutive run that ends at n-1; it sets cok so it is
+                // The last subset is the consecutive run that ends at n-1; it sets lastSubset so it is
                 // still checked before the loop exits.
                 if (v == (cs - 1))
                 {
                     if (arr[cs - 1] == (g.VertexCount - 1))
                     {
-                        cok = true;
+                        lastSubset = true;
                     }
                 }
             }

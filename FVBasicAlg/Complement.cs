@@ -23,7 +23,7 @@ namespace FVBasicAlg
             get { return Flexivert.GraphTypes.All; }
         }
 
-        public Flexivert.Plugins.IGraphReport Apply(Flexivert.Graph graph, Flexivert.UI.IGraphContext gint)
+        public Flexivert.Plugins.IGraphReport Apply(Flexivert.Graph graph, Flexivert.UI.IGraphContext context)
         {
             if (graph.Type == GraphTypes.Undirected)
             {

@@ -22,7 +22,7 @@ namespace FVBasicAlg
             get { return Flexivert.GraphTypes.All; }
         }
 
-        public IGraphReport Apply(Flexivert.Graph graph, IGraphContext gint)
+        public IGraphReport Apply(Flexivert.Graph graph, IGraphContext context)
         {
             int order = 1;
             // Labels follow index order, so vertex 0 becomes "1" and the last becomes the vertex

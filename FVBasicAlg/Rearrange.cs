@@ -22,7 +22,7 @@ namespace FVBasicAlg
             get { return Flexivert.GraphTypes.All; }
         }
 
-        public IGraphReport Apply(Flexivert.Graph graph, IGraphContext gint)
+        public IGraphReport Apply(Flexivert.Graph graph, IGraphContext context)
         {
             // Radius
             float rad = 80 + (5 * graph.VertexCount);

@@ -39,7 +39,7 @@ namespace GraphColoring {
 		static Color[] hues = { Color.Red, Color.LightGreen, Color.Blue, Color.Orange, Color.Black, Color.Cyan, Color.BlueViolet, Color.Brown, Color.DarkGoldenrod,
 						Color.DeepSkyBlue, Color.HotPink, Color.SteelBlue};
 
-		public IGraphReport Apply(Graph g, Flexivert.UI.IGraphContext gint) {
+		public IGraphReport Apply(Graph g, Flexivert.UI.IGraphContext context) {
 			// assign uncolored vertices to int array
 			short[] colors = new short[g.VertexCount];
 			List<Vertex> nodes = new List<Vertex>();
@@ -99,9 +99,9 @@ namespace GraphColoring {
 			if (chromaticNumber <= hues.Length) {
 				for (int i = 0; i < colors.Length; i++) {
 					nodes[i].Color = hues[colors[i]];
-					gint.Redraw();
+					context.Redraw();
 					// Waits a second after each vertex so every coloring step is visible.
-					gint.Pause(1000, true);
+					context.Pause(1000, true);
 				}
 			}
 			else {
@@ -111,8 +111,8 @@ namespace GraphColoring {
 					for (int i = 0; i < colors.Length; i++) {
 						// Labels are one-based, so color 0 shows as "1".
 						nodes[i].Label = (colors[i] + 1).ToString();
-						gint.Redraw();
-						gint.Pause(1000, true);
+						context.Redraw();
+						context.Pause(1000, true);
 					}
 				}
 			}

@@ -93,9 +93,9 @@ namespace VectorG
 			// Width and height are mapped onto 170 by 277 units, and the smaller ratio keeps the
 			// aspect. A 340 by 277 box gives ratios 0.5 and 1, so scale is 0.5. A single vertex of
 			// size zero gives a box of 2 by 2.
-			float x_ = 170.0f / (maxPointX - minPointX);
-			float y_ = 277.0f / (maxPointY - minPointY);
-			float scale = Math.Min(x_, y_);
+			float scaleX = 170.0f / (maxPointX - minPointX);
+			float scaleY = 277.0f / (maxPointY - minPointY);
+			float scale = Math.Min(scaleX, scaleY);
 			StreamWriter file = File.CreateText(TeXPath);
 			file.WriteLine(@"\documentclass[12pt,bezier]{article}");
 			file.WriteLine(@"\textwidth = 15 cm");
