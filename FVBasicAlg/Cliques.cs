@@ -145,8 +145,8 @@ namespace FVBasicAlg
                     if (arr[l] == (arr[l + 1] - 1))
                         v++;
                 }
-                // The last subset is the consecutive run that ends at n-1; it sets lastSubset so it is
-                // still checked before the loop exits.
+                // The last subset is the consecutive run that ends at n-1; it sets lastSubset so it
+                // is still checked before the loop exits.
                 if (v == (cs - 1))
                 {
                     if (arr[cs - 1] == (g.VertexCount - 1))

@@ -75,7 +75,8 @@ namespace Flexivert
                     case "open": return Images.OpenDocument;
                     case "save": return Images.SaveDocument;
                     case "compile": return Images.Play;
-                    // Depends on pauseActive, so this image changes after each pause-state notification.
+                    // Depends on pauseActive, so this image changes after each pause-state
+                    // notification.
                     case "ga_pause": return pauseActive ? Images.Resume : Images.Pause;
                     case "ga_nopause": return Images.NoPausing;
                     case "-": return Images.Separator;
